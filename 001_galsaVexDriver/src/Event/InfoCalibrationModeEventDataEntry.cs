@@ -1,0 +1,14 @@
+namespace galsaVex.Driver.Event
+{
+    public class InfoCalibrationModeEventDataEntry : EventDataEntry
+    {
+        public override string FormatParameter
+        {
+            get
+            {
+                // Any nonzero Param1 is shown as True.
+                return (Param1 != 0).ToString();
+            }
+        }
+    }
+}

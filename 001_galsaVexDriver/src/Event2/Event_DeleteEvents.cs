@@ -1,0 +1,15 @@
+using galsaVex.Attributes;
+using galsaVex.Enums;
+
+namespace galsaVex.Driver.Event2
+{
+    [Event(EventType.DeleteEvents)]
+    public class Event_DeleteEvents : EventEntryBase
+    {
+        public override void Parse(byte[] para)
+        {
+            // This event carries no parameter.
+            Parameter = string.Empty;
+        }
+    }
+}

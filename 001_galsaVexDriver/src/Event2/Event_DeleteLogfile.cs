@@ -1,0 +1,15 @@
+using galsaVex.Attributes;
+using galsaVex.Enums;
+
+namespace galsaVex.Driver.Event2
+{
+    [Event(EventType.DeleteLogfile)]
+    public class Event_DeleteLogfile : EventEntryBase
+    {
+        public override void Parse(byte[] para)
+        {
+            // This event carries no parameter.
+            Parameter = string.Empty;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using galsaVex.Attributes;
+
+namespace galsaVex.Driver.Event2;
+
+[Event(Enums.EventType.DeviceDisabled)]
+public class Event_DeviceDisabled : EventEntryBase
+{
+    public override void Parse(byte[] para)
+    {
+        // This event has no payload, so the parameter text is always empty.
+        Parameter = string.Empty;
+    }
+}

@@ -1,0 +1,18 @@
+using galsaVex.Attributes;
+
+namespace galsaVex.Driver.Event2;
+
+[Event(Enums.EventType.EnvironmentTemp)]
+public class Event_EnvironmentTemp : EventEntryBase
+{
+    public override void Parse(byte[] para)
+    {
+        // Guards the index read below so an empty payload leaves Parameter unset.
+        if (para.Length > 0)
+        {
+            ParseFloat(para, 0);
+
+            Parameter = "Temp = " + para[0].ToString();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using galsaVex.Attributes;
+using galsaVex.Enums;
+namespace galsaVex.Driver.FirmwareUpdate;
+
+/// <summary>
+/// Start message for this firmware id.
+/// </summary>
+[RfWriteCommand(RfCommand.FirmwareUpdate)]
+[FirmwareIdIdentify(FirmwareID.RfMiniLoggerLight)]
+public class FirmwareUpdateData_RfMiniLoggerLight_Init : FirmwareUpdateData_Rf_Init
+{
+    public override FirmwareID FirmwareId { get => FirmwareID.RfMiniLoggerLight; }
+}

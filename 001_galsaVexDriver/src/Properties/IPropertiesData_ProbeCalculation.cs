@@ -1,0 +1,15 @@
+using galsaVex.Driver.Enums;
+
+namespace galsaVex.Driver.Properties
+{
+    /// <summary>
+    /// HC Probe
+    /// </summary>
+    public interface IPropertiesData_ProbeCalculation
+    {
+        /// <summary>
+        /// Probe variant; transmitters use TransmitterCalculation.
+        /// </summary>
+        ProbeCalculation Calculation { get; set; }
+    }
+}

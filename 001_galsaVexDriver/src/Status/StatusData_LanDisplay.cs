@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using galsaVex.Attributes;
+using galsaVex.Exceptions;
+using galsaVex.Interfaces;
+
+namespace galsaVex.Driver.Status
+{
+    /// <summary>
+    /// Status layout 1 for the LAN display; same byte layout as the gateway status.
+    /// </summary>
+    [ModbusReadCmd(Enums.ModBusCommand.ReadStatus)]
+    [FirmwareIdStatusIdIdentify(Enums.FirmwareID.LanDisplay, 1)]
+    public class StatusData_LanDisplay : StatusData, IStatusData_OnlineMode, IStatusData_DeviceTime, IDeserializeReadAnswer
+    {
+        public override Enums.DeviceType DeviceType { get; set; }
+
+        public override ushort PropertyId { get; set; }
+
+        public override Enums.FirmwareID FirmwareId { get; set; }
+
+        public override ushort FirmwareVersion { get; set; }
+
+        /// <summary>
+        /// Gerät ist in logging, oder geht in den ConfigMode
+        /// </summary>
+        public bool OnlineMode { get; set; }
+
+        public override bool WriteProtected { get; set; }
+
+        /// <summary>
+        /// UTC
+        /// </summary>
+        public DateTime DeviceTime { get; set; }
+
+        /// <summary>
+        /// Ends with the device time read with milliseconds, read as UTC per the property comment.
+        /// </summary>
+        public void DeserializeReadAnswer(byte[] data)
+        {
+            using MemoryStream st = new MemoryStream(data);
+            DeviceType = (Enums.DeviceType)st.ReadBYTE();
+            PropertyId = st.ReadUShort();
+            FirmwareId = (Enums.FirmwareID)st.ReadUShort();
+            FirmwareVersion = st.ReadUShort();
+            OnlineMode = st.ReadBool();
+            WriteProtected = st.ReadBool();
+            DeviceTime = st.ReadDateTimeWithMilis();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using galsaVex.Driver.Enums;
+
+namespace galsaVex.Driver.Test
+{
+    public abstract class TestDataCoreBusiness
+    {
+        public abstract TestCommand_Modbus_CoreBusiness TestCommand { get; }
+    }
+}

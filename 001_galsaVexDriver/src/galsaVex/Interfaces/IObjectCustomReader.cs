@@ -1,0 +1,13 @@
+using galsaVex.PortDriver.PellaRa;
+using System.Threading.Tasks;
+
+namespace galsaVex.Interfaces
+{
+    /// <summary>
+    /// Implemented by objects that read themselves through the given port functions.
+    /// </summary>
+    public interface IObjectCustomReader
+    {
+        Task<Status> Read(IObjectCustomReadWriteFunctions functions);
+    }
+}

@@ -1,0 +1,10 @@
+namespace galsaVex.Interfaces
+{
+    /// <summary>
+    /// Builds the parameter bytes sent with a write request.
+    /// </summary>
+    public interface ISerializeWriteParameter
+    {
+        byte[] SerializeWriteParameter();
+    }
+}
