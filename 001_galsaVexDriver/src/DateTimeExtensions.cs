@@ -53,7 +53,7 @@ public static class DateTimeExtensions
     return result;
   }
 
-  public static DateTime FromUInt(uint value)
+  public static DateTime FromUInt(this uint value)
   {
     return D1970.AddSeconds(value);
   }

@@ -1,13 +1,20 @@
 using System;
 
-namespace galsaVex.Driver {
+namespace galsaVex {
 	/// <summary>
 	/// Container for the wire-level tables shared by the device driver. Each member's numeric value
 	/// is what travels on the bus, over radio or in stored files, so a value must never be
 	/// renumbered. Add new members with fresh values rather than reusing or shifting existing ones.
 	/// </summary>
-	public class Enums
+	namespace Enums
     {
+        /// <summary>
+        /// ADC settings of the analog front end, sent as the device's own byte codes.
+        /// </summary>
+        public enum AdcGain : byte
+        {
+        }
+
         public enum AdcInputType
         {
             V001V = 0x00,
@@ -15,6 +22,14 @@ namespace galsaVex.Driver {
             V010V = 0x02,
             C020mA = 0x03,
             C420mA = 0x04
+        }
+
+        public enum AdcOsr : byte
+        {
+        }
+
+        public enum AdcPowerMode : byte
+        {
         }
 
         /// <summary>
@@ -484,6 +499,7 @@ namespace galsaVex.Driver {
             SensorAlarm = 0x09,
             InitialisiationError = 0x0A,
             WifiConnectionError = 0x0B,
+            SensorNotConnected = 0x0C,
             BatteryReset = 1001,
             SensorReplaced = 1002,
             SaveFactoryData = 1003,
@@ -583,6 +599,13 @@ namespace galsaVex.Driver {
             HF3A = 0x24,
             HF32A = 0x25,
             WifiLoggerHCD = 0x26,
+            HC2AHeated = 0x27,
+            Analog_Frontend = 0x28,
+            RfMiniLoggerBase = RfMiniLoggerDi,
+            RfMiniLoggerModule = RfMiniLoggerLight,
+            RfMiniLoggerSensor = RfMiniLoggerAdc,
+            RfMiniLogger_2 = RfMiniLoggerDi,
+            RfMiniLogger_3 = RfMiniLoggerAdc,
             UNIVERSAL_FW_UPDATE = 0xFE,
             HygroClip = 0x03E9,
             HF5 = 0x03EA,
@@ -596,6 +619,19 @@ namespace galsaVex.Driver {
             DatExel8017IV = 0x07D1,
             DatExel8017V = 0x07D2,
             DatExel8014 = 0x07D3,
+        }
+
+        /// <summary>
+        /// Sub-commands of the probe firmware update.
+        /// </summary>
+        public enum FirmwareUpdateCommand : byte
+        {
+            Start = 0x01,
+            BaudrateSetProbe = 0x02,
+            PageErase = 0x03,
+            FlashEepromErase = 0x04,
+            PageWrite = 0x05,
+            Finish = 0x06,
         }
 
         public enum FirmwareUpdateState : byte
@@ -1058,7 +1094,16 @@ namespace galsaVex.Driver {
             UpdateMeasurement = 0x80,
             InitRequest = 0x81,
             SyncRequest = 0x84,
+            FirmwareUpdateAnswer = 0xA9,
             ReadConverterDebugLog = 0xF9,
+        }
+
+        /// <summary>
+        /// Status byte of the gateway's answers to a radio firmware update request.
+        /// </summary>
+        public enum FirmwareUpdateStatus : byte
+        {
+            Ok = 0x80,
         }
 
         public enum RfFwUpdateCommand : byte
@@ -1275,7 +1320,8 @@ namespace galsaVex.Driver {
             WriteLoggdata = 0x3F,
             ResetToSystemDefaults = 0x40,
             SetVDDENOperation = 0x41,
-            WriteFactoryAdjustInfos = 0x42
+            WriteFactoryAdjustInfos = 0x42,
+            WriteSensorSerial = 0x43
         }
 
         /// <summary>
@@ -1346,6 +1392,10 @@ namespace galsaVex.Driver {
             OutputCalibrationData,
             ReadOutputCalibrationData,
             WriteOutputCalibrationReference,
+            ReadDacFrequencyConfig,
+            WriteDacFrequencyConfig,
+            ReadGewichtenHumiValues,
+            SetDefaultMeasurementDef,
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using galsaVex.Model;
-using galsaVex.PlattformImplementations.OSImpl;
 using galsaVex.Interfaces;
 using System.IO;
 using System.Threading.Tasks;

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
 using galsaVex.Model;
-using Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver
 {
@@ -91,7 +91,7 @@ namespace galsaVex.Driver
 
             PellaRa.Status stat = this.Read(idn);
 
-            if (stat == PellaRa.Status.OK)
+            if (stat == PellaRa.Status.NO_ERROR)
             {
                 this.Identify.Set(idn);
             }
@@ -204,7 +204,7 @@ namespace galsaVex.Driver
 
                 // The answer is parsed only on OK, so a failed exchange never reaches the
                 // deserializer with a null response.
-                if (stat == PellaRa.Status.OK
+                if (stat == PellaRa.Status.NO_ERROR
                     && obj is IDeserializeReadAnswer)
                 {
                     (obj as IDeserializeReadAnswer).DeserializeReadAnswer(response);
@@ -240,7 +240,7 @@ namespace galsaVex.Driver
 
                 PellaRa.Status stat = this.Tranceive(cmd, parameter, this.Timeout + addTimeout, ref response);
 
-                if (stat == PellaRa.Status.OK
+                if (stat == PellaRa.Status.NO_ERROR
                     && obj is IDeserializeWriteAnswer)
                 {
                     (obj as IDeserializeWriteAnswer).DeserializeWriteAnswer(response);

@@ -144,7 +144,7 @@ namespace galsaVex.Driver
 
             PellaRa.Status sta = await ReadAsync(idn, cancellationToken);
 
-            if (sta == PellaRa.Status.Ok)
+            if (sta == PellaRa.Status.NO_ERROR)
                 this.Identify.Set(idn);
 
             return sta;
@@ -273,7 +273,7 @@ namespace galsaVex.Driver
 
                 // The answer is parsed only on Ok, so on failure the object keeps its previous
                 // values.
-                if (sta == PellaRa.Status.Ok && obj is IDeserializeReadAnswer pa)
+                if (sta == PellaRa.Status.NO_ERROR && obj is IDeserializeReadAnswer pa)
                     pa.DeserializeReadAnswer(retVal.Item2);
 
                 return sta;
@@ -316,7 +316,7 @@ namespace galsaVex.Driver
 
                 // Write answers are parsed only for Ok and only if the object implements
                 // IDeserializeWriteAnswer.
-                if (sta == PellaRa.Status.Ok && obj is IDeserializeWriteAnswer pa)
+                if (sta == PellaRa.Status.NO_ERROR && obj is IDeserializeWriteAnswer pa)
                     pa.DeserializeWriteAnswer(retVal.Item2);
 
                 return sta;

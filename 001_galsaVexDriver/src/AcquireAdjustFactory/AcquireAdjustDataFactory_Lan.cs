@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Interfaces;
 using galsaVex.Attributes;
 

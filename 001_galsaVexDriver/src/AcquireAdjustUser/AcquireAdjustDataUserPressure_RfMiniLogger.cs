@@ -1,5 +1,5 @@
 using System.IO;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Interfaces;
 using galsaVex.Attributes;
 

@@ -1,6 +1,5 @@
 using galsaVex.Attributes;
 using galsaVex.Enums;
-using galsaVex.Helpers;
 using static galsaVex.Enums.FirmwareID;
 
 namespace galsaVex.Driver.AcquireUser ;

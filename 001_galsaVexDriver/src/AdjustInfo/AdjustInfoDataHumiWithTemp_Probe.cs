@@ -1,6 +1,4 @@
 using galsaVex.Attributes;
-using galsaVex.Disposables;
-using galsaVex.Encoding;
 
 namespace galsaVex.Driver.AdjustInfo
 {

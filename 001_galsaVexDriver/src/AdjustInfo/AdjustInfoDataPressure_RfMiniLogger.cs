@@ -1,7 +1,5 @@
 using System;
 using galsaVex.Attributes;
-using galsaVex.Disposables;
-using galsaVex.Encoding;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
 

@@ -5,7 +5,6 @@ using galsaVex;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
-using galsaVex.Driver.CallBackMessages;
 
 namespace galsaVex.Driver.Calibration
 {

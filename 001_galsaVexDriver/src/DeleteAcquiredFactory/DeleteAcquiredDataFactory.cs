@@ -1,5 +1,4 @@
 using System;
-using galsaVex.Driver.CallBackMessages;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;

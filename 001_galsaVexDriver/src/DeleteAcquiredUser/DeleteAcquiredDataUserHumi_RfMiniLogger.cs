@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using galsaVex.Attributes;
-using galsaVex.Driver.CallBackMessages;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
 

@@ -3,7 +3,6 @@ using galsaVex;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
-using galsaVex.Driver.CallBackMessages;
 
 namespace galsaVex.Driver.DeleteAcquiredUser
 {

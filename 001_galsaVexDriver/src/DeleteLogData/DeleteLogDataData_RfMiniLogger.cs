@@ -1,5 +1,4 @@
 using galsaVex.Attributes;
-using galsaVex.Driver.Base;
 using galsaVex.Enums;
 
 namespace galsaVex.Driver.DeleteLogData

@@ -30,7 +30,7 @@ namespace galsaVex.Driver.EEPROM
             while ( attempt < MaxRetries )
             {
                 var status = await WriteImplementation (functions);
-                if ( status == PortDriver.PellaRa.Status.OK )
+                if ( status == PortDriver.PellaRa.Status.NO_ERROR )
                 {
                     return status;
                 }

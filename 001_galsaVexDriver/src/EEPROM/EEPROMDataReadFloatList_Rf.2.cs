@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using galsaVex.Attributes;
 using galsaVex.Driver.Test;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {

@@ -4,14 +4,13 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
-using galsaVex.Config;
 using galsaVex.Driver.EEPROM;
 using galsaVex.Interfaces;
 using galsaVex.PortDriver;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// Block layout from EepromAddress: version, range, DAC count and temperature count (one byte
     /// each), then 9 DAC points and 9 temperature points as Int16, then a 9 × 9 Int16 table. That

@@ -3,10 +3,10 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
   /// <summary>
   /// Maps the probe's temperature compensation table: 31 rows of 11 signed bytes each, followed by
   /// one version byte, stored in device memory from address 530 on.

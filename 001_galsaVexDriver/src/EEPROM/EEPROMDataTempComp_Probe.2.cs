@@ -4,10 +4,10 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
   /// <summary>
   /// Same layout and block transfer as the HCD_IC table, but with only 14 rows, from -40 to 90.
   /// </summary>

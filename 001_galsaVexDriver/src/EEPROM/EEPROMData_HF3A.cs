@@ -1,6 +1,4 @@
 using galsaVex.Attributes;
-using galsaVex.Config;
-using galsaVex.Driver.Base;
 using galsaVex.Enums;
 using galsaVex.PortDriver;
 

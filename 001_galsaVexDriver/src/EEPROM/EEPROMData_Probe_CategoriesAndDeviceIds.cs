@@ -1,8 +1,8 @@
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 
 #region Hub
 

@@ -3,10 +3,10 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.Event
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// One reader shared by all the firmware IDs listed here. They all deliver their event log in
     /// the 14-byte entry format.

@@ -1,9 +1,9 @@
 using System.Reflection;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.Event2;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 
 [ClassNiceName("Device Audit Trail")]
 [ModbusReadCmd(Enums.ModBusCommand.ReadEventLog)]

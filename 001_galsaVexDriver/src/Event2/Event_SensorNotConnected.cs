@@ -1,6 +1,6 @@
 using galsaVex.Attributes;
 
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver.Event2
 {
@@ -9,8 +9,6 @@ namespace galsaVex.Driver.Event2
     {
         public Event_SensorNotConnected()
         {
-            Type = EventType.SensorNotConnected;
-            Level = EventLevel.Error;
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.Event2;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 
 [ClassNiceName("Device State Log")]
 [ModbusReadCmd(Enums.ModBusCommand.ReadStatusLog)]

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection.PortableExecutable;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using static galsaVex.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver.Factory
 {

@@ -3,9 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection.PortableExecutable;
 using galsaVex.Attributes;
-using galsaVex.Driver.Measurements;
 using galsaVex.Interfaces;
-using static galsaVex.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver.Factory
 {

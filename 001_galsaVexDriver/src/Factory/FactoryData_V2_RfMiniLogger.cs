@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using static galsaVex.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver.Factory
 {

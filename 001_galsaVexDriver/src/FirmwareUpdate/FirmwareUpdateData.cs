@@ -11,11 +11,11 @@ using galsaVex.Enums;
 using galsaVex.Interfaces;
 using galsaVex.Model;
 using galsaVex.PlattformImplementations;
-using galsaVex.PortDriver.PellaRa;
 
 #region Device.Firmware
 namespace galsaVex.Driver.FirmwareUpdate
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
     [ClassNiceName("Firmware update")]
     public abstract class FirmwareUpdateData : ICommunicationProgress, IFirmwareUpdateData_Base
     {

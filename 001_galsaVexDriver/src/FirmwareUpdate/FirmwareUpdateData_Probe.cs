@@ -3,9 +3,9 @@ using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
 using galsaVex.PlattformImplementations;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.FirmwareUpdate;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 
 /// <summary>
 /// Firmware updater for probes: parses an Intel-hex image into a fixed-size flash buffer, then
@@ -117,7 +117,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                         (byte)FirmwareUpdateCommand.BaudrateSetProbe, (byte)this.FlashUpdateBaudrate};
 
                     tuple = await ReadWriteMessageFwUpd(hnd, pars, 4000);
-                    if (tuple.Item1 != Status.NoError)
+                    if (tuple.Item1 != Status.NO_ERROR)
                     {
                         return tuple.Item1;
                     }
@@ -138,7 +138,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                 // Erases the pages from Bootloader_BlockCount up to the last page, e.g. 4..31 with
                 // the defaults.
                 tuple = await ReadWriteMessageFwUpd(hnd, pars, 8000);
-                if (tuple.Item1 != Status.NoError)
+                if (tuple.Item1 != Status.NO_ERROR)
                 {
                     return tuple.Item1;
                 }
@@ -160,7 +160,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                         if (pars != null)
                         {
                             tuple = await ReadWriteMessageFwUpd(hnd, pars, 2000);
-                            if (tuple.Item1 != Status.NoError)
+                            if (tuple.Item1 != Status.NO_ERROR)
                             {
                                 await Task.Delay(50);
                                 retryCount++;
@@ -171,7 +171,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                                 }
                             }
                         }
-                    } while (tuple.Item1 != Status.NoError);
+                    } while (tuple.Item1 != Status.NO_ERROR);
                     
                     blockCount++;
                     UpdateProgress(blockCount, maxBlockCount);
@@ -183,7 +183,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                 tuple = await ReadWriteMessageFwUpd(hnd, pars, 8000);
                 // Short pause after the EEPROM erase before the next command is sent.
                 await Task.Delay(100);
-                if (tuple.Item1 != Status.NoError)
+                if (tuple.Item1 != Status.NO_ERROR)
                 {
                     return tuple.Item1;
                 }
@@ -196,7 +196,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                 // Second erase range from Bootloader_BlockCount to 2 * Bootloader_BlockCount - 1,
                 // e.g. pages 4..7.
                 tuple = await ReadWriteMessageFwUpd(hnd, pars, 8000);
-                if (tuple.Item1 != Status.NoError)
+                if (tuple.Item1 != Status.NO_ERROR)
                 {
                     return tuple.Item1;
                 }
@@ -213,7 +213,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                         if (pars != null)
                         {
                             tuple = await ReadWriteMessageFwUpd(hnd, pars, 2000);
-                            if (tuple.Item1 != Status.NoError)
+                            if (tuple.Item1 != Status.NO_ERROR)
                             {
                                 await Task.Delay(50);
                                 retryCount++;
@@ -224,7 +224,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
                                 }
                             }
                         }
-                    } while (tuple.Item1 != Status.NoError);
+                    } while (tuple.Item1 != Status.NO_ERROR);
                     blockCount++;
                     UpdateProgress(blockCount, maxBlockCount);
                 }
@@ -240,7 +240,7 @@ public class FirmwareUpdateData_Probe : FirmwareUpdateData, IObjectCustomWriter
 
 
                 //bei Fehler: noch ein Versuch: Device ist bereits in Main Application
-                if (tuple.Item1 != Status.NoError)
+                if (tuple.Item1 != Status.NO_ERROR)
                 {
                     tuple = await ReadWriteMessageFwUpd(hnd, pars, 800);
                 }

@@ -3,9 +3,9 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.PlattformImplementations;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.FirmwareUpdate;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 
 /// <summary>
 /// Gateway updater: compresses the whole file, then sends Init, 4096-byte chunks and End.
@@ -38,7 +38,7 @@ public class FirmwareUpdateData_SAG : FirmwareUpdateData , IObjectCustomWriter
 
         FirmwareUpdateData_SAG_Init init = new() { PartCount = partCount };
         var sta = await functions.Write(init);
-        if (sta == Status.NoError && init.Status)
+        if (sta == Status.NO_ERROR && init.Status)
         {
             FirmwareUpdateData_SAG_Chunk chunk = new();
             
@@ -50,7 +50,7 @@ public class FirmwareUpdateData_SAG : FirmwareUpdateData , IObjectCustomWriter
                 Array.Copy(data, (int)(i * CHUNK_SIZE), chunk.PartData, 0, chunk.PartData.Length);
 
                 sta = await functions.Write(chunk);
-                if (sta != Status.NoError || !chunk.Status)
+                if (sta != Status.NO_ERROR || !chunk.Status)
                     break;
 
                 // The loop stops on the first rejected or failed chunk. Progress uses i, so it
@@ -59,7 +59,7 @@ public class FirmwareUpdateData_SAG : FirmwareUpdateData , IObjectCustomWriter
                 await Task.Delay(10);
             }
 
-            if (sta == Status.NoError && chunk.Status)
+            if (sta == Status.NO_ERROR && chunk.Status)
             {
                 //speichert auf SAG - erst hier kommen FGehler vor: kann nicht Nand beschrieben...
                 FirmwareUpdateData_SAG_End end = new();
@@ -69,7 +69,7 @@ public class FirmwareUpdateData_SAG : FirmwareUpdateData , IObjectCustomWriter
         }
 
         // The device refused without a transport error, so a distinct failure status is reported.
-        if (sta == Status.NoError)
+        if (sta == Status.NO_ERROR)
             sta = Status.SwException;
 
         return sta;

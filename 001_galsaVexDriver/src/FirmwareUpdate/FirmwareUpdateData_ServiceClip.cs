@@ -4,10 +4,10 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.PlattformImplementations;
-using static galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.FirmwareUpdate
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// Wire order for the Init parameter is id, version, date, start address, block size, page
     /// count, page size. The answer is read as state, package size, package count.

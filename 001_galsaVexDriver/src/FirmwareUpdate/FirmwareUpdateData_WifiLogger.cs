@@ -4,10 +4,10 @@ using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.PlattformImplementations;
-using static galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.FirmwareUpdate
 {
+    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// Update driver for the WiFi logger IDs. It runs three steps on one command: Init (sub-command
     /// 0x01), Data blocks (0x02), then EndUpdate (0x03).
@@ -112,8 +112,8 @@ namespace galsaVex.Driver.FirmwareUpdate
 
             UpdateProgress(packages.Count, packages.Count);
             // Success needs both a clean transport status and an EndUpdate answer of 1. Anything
-            // else becomes BadValue.
-            return status == Status.NO_ERROR && endUpdate.Status == 1 ? Status.NO_ERROR : Status.BadValue;
+            // else becomes WRONG_RESPONSE_VALUE.
+            return status == Status.NO_ERROR && endUpdate.Status == 1 ? Status.NO_ERROR : Status.WRONG_RESPONSE_VALUE;
         }
     }
 

@@ -1,5 +1,4 @@
 using galsaVex.Attributes;
-using galsaVex.Driver.CallBackMessages;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
 

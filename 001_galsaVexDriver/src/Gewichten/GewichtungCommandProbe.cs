@@ -3,7 +3,6 @@ using System.IO;
 
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 using galsaVex.Attributes;
 
 namespace galsaVex.Driver.Gewichten

@@ -1,12 +1,9 @@
 using System;
 using System.IO;
-using Helper;
-using Helper.Driver;
 using galsaVex.Attributes;
 using galsaVex.Driver.Log;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.Log
 {

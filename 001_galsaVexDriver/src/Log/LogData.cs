@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace galsaVex.Driver.Log
 {
     [Attributes.ClassNiceName("Log data")]
-	public abstract class LogData : Interfaces.ILogData_Base
+	public abstract class LogData : ILogData_Base
 	{
         /// <summary>
         /// The decoded entries in time order. Read implementations clear this list before filling

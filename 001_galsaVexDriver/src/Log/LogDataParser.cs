@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Helper;
-using Helper.Driver;
 
 namespace galsaVex.Driver.Log
 {
@@ -101,7 +99,7 @@ namespace galsaVex.Driver.Log
                         ne.MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                         {
                             {
-                                Enums.MeasurePointType.InputState,
+                                Enums.MeasurePointType.LogicInput,
                                 new List<float> {Convert.ToSingle(inputState != 0)}
                             },
                         };
@@ -212,7 +210,7 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.Temperature,
+                                    Enums.MeasurePointType.Temp,
                                     new List<float> {v1}
                                 },
                             },
@@ -267,7 +265,7 @@ namespace galsaVex.Driver.Log
                         ne.MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                         {
                             {
-                                Enums.MeasurePointType.InputState,
+                                Enums.MeasurePointType.LogicInput,
                                 new List<float> {Convert.ToSingle(input0State), Convert.ToSingle(input1State)}.ToList()
                             },
                         };
@@ -312,7 +310,7 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.Humidity,
+                                    Enums.MeasurePointType.Humi,
                                     new List<float> {v1}
                                 },
                             },
@@ -362,7 +360,7 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.Analog,
+                                    Enums.MeasurePointType.Adc,
                                     new List<float> {v1}
                                 },
                             },
@@ -421,11 +419,11 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.HumidAbs,
+                                    Enums.MeasurePointType.Humi,
                                     new List<float> {v1}
                                 },
                                 {
-                                    Enums.MeasurePointType.Temperature,
+                                    Enums.MeasurePointType.Temp,
                                     new List<float> {v2}
                                 },
                             },
@@ -471,7 +469,7 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.Humidity,
+                                    Enums.MeasurePointType.Humi,
                                     new List<float> {v1}
                                 },
                             },

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using Helper.Driver;
 using galsaVex.Attributes;
 using galsaVex.Enums;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Log

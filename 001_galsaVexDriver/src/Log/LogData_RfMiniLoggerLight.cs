@@ -1,6 +1,5 @@
 using galsaVex.Attributes;
 using galsaVex.Enums;
-using galsaVex.Extensions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Log;

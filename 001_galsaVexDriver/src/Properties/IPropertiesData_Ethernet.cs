@@ -1,4 +1,4 @@
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Model;
 
 namespace galsaVex.Driver.Properties

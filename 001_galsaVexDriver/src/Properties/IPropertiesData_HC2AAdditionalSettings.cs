@@ -1,4 +1,4 @@
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Driver.Properties
 {

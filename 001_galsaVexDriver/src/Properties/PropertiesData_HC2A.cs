@@ -1,4 +1,4 @@
-using Enums;
+using galsaVex.Enums;
 using System.ComponentModel;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;

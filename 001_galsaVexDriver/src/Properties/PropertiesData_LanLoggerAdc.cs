@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using galsaVex.Attributes;
-using galsaVex.Data;
 using galsaVex.Enums;
-using galsaVex.Extensions;
 using galsaVex.Interfaces;
 using galsaVex.Model;
 

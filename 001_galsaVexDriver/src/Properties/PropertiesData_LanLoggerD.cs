@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using galsaVex.Attributes;
-using galsaVex.Data;
 using galsaVex.Enums;
-using galsaVex.Extensions;
 using galsaVex.Interfaces;
 using galsaVex.Model;
 

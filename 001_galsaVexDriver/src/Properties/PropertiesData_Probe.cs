@@ -1,8 +1,6 @@
 using System.IO;
 using galsaVex.Attributes;
-using galsaVex.Data;
 using galsaVex.Enums;
-using galsaVex.Extensions;
 using galsaVex.Interfaces;
 using galsaVex.Model;
 

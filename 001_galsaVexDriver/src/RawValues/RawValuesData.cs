@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using galsaVex.Attributes;
-using static galsaVex.Driver.ProtocolKipPointFlag;
 
 namespace galsaVex.Driver.RawValues;
 

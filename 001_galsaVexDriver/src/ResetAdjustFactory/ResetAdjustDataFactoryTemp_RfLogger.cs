@@ -1,7 +1,6 @@
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using static galsaVex.Driver.ProtocolKipPointFlag;
 
 namespace galsaVex.Driver.ResetAdjustFactory;
 

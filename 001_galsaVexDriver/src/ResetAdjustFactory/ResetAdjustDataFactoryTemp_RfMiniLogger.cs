@@ -1,7 +1,6 @@
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
-using static galsaVex.Driver.ProtocolKipPointFlag;
 
 namespace galsaVex.Driver.ResetAdjustFactory;
 

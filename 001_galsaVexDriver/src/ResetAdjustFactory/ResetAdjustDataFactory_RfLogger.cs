@@ -2,7 +2,6 @@ using System;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using static galsaVex.Driver.ProtocolKipPointFlag;
 
 namespace galsaVex.Driver.ResetAdjustFactory;
 

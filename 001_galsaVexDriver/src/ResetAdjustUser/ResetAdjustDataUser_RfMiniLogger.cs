@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using galsaVex.Attributes;
 using galsaVex.Enums;
-using static galsaVex.Driver.ProtocolKipPointFlag;
 
 namespace galsaVex.Driver.ResetAdjustUser;
 

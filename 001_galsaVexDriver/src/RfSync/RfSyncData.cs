@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
-using galsaVex.PlattformImplementations.OSImpl;
 using galsaVex.Wireless.Driver;
 
 namespace galsaVex.Driver.RfSync

@@ -59,6 +59,6 @@ namespace galsaVex.Driver.SAG
                 Address = m.ReadBYTE();
             }
         }
-        public byte[] SerializeWriteParameter() => PlattformImplementations.OSImpl.XMLSerialization.XMLSerialize<List<SearchResult>>(true, Results);
+        public byte[] SerializeWriteParameter() => PlattformImplementations.OSImpl.XMLSerialization.XMLSerialize(true, Results);
     }
 }

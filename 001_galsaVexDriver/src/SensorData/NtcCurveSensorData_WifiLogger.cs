@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 
 using galsaVex.Attributes;
-using galsaVex.Driver.Domain;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
 

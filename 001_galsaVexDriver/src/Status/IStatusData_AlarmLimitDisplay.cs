@@ -1,4 +1,4 @@
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using System.ComponentModel;
 
 namespace galsaVex.Driver.Status

@@ -1,6 +1,5 @@
 using System;
 using galsaVex.Attributes;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Status

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using galsaVex.Attributes;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Status

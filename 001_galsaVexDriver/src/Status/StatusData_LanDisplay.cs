@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using galsaVex.Attributes;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Status

@@ -3,7 +3,6 @@ using System.IO;
 using galsaVex.Attributes;
 using galsaVex.Enums;
 using galsaVex.Interfaces;
-using static galsaVex.StreamExtensions;
 
 namespace galsaVex.Driver.Status;
 

@@ -1,6 +1,5 @@
 using System;
 using galsaVex.Attributes;
-using galsaVex.Driver.Connection;
 using galsaVex.Driver.Properties;
 using galsaVex.Interfaces;
 

@@ -1,6 +1,5 @@
 using System.IO;
 using galsaVex.Attributes;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Test

@@ -1,5 +1,4 @@
 using galsaVex.Attributes;
-using galsaVex.Exceptions;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.Test

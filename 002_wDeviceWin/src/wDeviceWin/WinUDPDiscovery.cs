@@ -23,6 +23,15 @@ namespace wDeviceWin
 
         public List<UdpDiscoveryAnswer> Discover()
         {
+            return Discover(0, 2000);
+        }
+
+        /// <summary>
+        /// A send timeout of 0 waits as long as the send takes; receiveTimeout is the silence that
+        /// ends the collection on each interface.
+        /// </summary>
+        public List<UdpDiscoveryAnswer> Discover(int sendTimeout, int receiveTimeout)
+        {
             NetworkInterface[] NICs = NetworkInterface.GetAllNetworkInterfaces();
             List<UdpDiscoveryAnswer> ret = new List<UdpDiscoveryAnswer>();
 
@@ -57,10 +66,11 @@ namespace wDeviceWin
                     prot.WriteMessageToStream(true, 101, new byte[0], ms);
                     scanCmdFrame = ms.ToArray();
                 }
+                udpClient.Client.SendTimeout = sendTimeout;
                 udpClient.Send(scanCmdFrame, scanCmdFrame.Length, new IPEndPoint(IPAddress.Broadcast, MCPORT));
-                // Receive throws after 2000 ms of silence, and the catch below turns that into the
-                // loop exit.
-                udpClient.Client.ReceiveTimeout = 2000;
+                // Receive throws after receiveTimeout ms of silence, and the catch below turns that
+                // into the loop exit.
+                udpClient.Client.ReceiveTimeout = receiveTimeout;
 
                 while (true)
                 {

@@ -1,5 +1,5 @@
 using System;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 
 namespace galsaVex.Attributes
 {

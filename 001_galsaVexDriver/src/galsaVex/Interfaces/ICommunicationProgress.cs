@@ -2,7 +2,6 @@ using System;
 using galsaVex.Driver;
 using galsaVex.Driver.Status;
 using galsaVex.PortDriver;
-using galsaVex.PortDriver.PellaRa;
 using galsaVex.Model;
 
 namespace galsaVex.Interfaces

@@ -1,5 +1,5 @@
 using System;
-using galsaVex.PortDriver.PellaRa;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 using System.Threading.Tasks;
 
 namespace galsaVex.Interfaces

@@ -1,4 +1,4 @@
-using galsaVex.PortDriver.PellaRa;
+using Status = galsaVex.PortDriver.PellaRa.Status;
 using System.Threading.Tasks;
 
 namespace galsaVex.Interfaces

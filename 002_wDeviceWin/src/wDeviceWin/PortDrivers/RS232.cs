@@ -36,16 +36,21 @@ namespace wDeviceWin.PortDrivers
                 // Opens at 19200 baud, 8N1; SetConfig can change these after the port is open.
                 _Port = new System.IO.Ports.SerialPort(_Address, 19200, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.One);
                 _Port.Open();
-                if (_Port.IsOpen) return Port.OpenResult.Success;
-                else return Port.OpenResult.Failed;
+                if (_Port.IsOpen) return Port.OpenResult.OK;
+                else return Port.OpenResult.Error;
             }
             catch
             {
-                return Port.OpenResult.Failed;
+                return Port.OpenResult.Error;
             }
         }
 
         public override void Close()
+        {
+            InternalClose();
+        }
+
+        public override void Close(bool forcedClose)
         {
             InternalClose();
         }

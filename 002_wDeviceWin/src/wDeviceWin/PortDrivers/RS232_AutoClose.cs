@@ -40,7 +40,7 @@ namespace wDeviceWin.PortDrivers
             lock (_Sync)
             {
                 Port.OpenResult res = base.Open(maxWait);
-                if (res == Port.OpenResult.Success)
+                if (res == Port.OpenResult.OK)
                     _CloseTimer.Change(5000, Timeout.Infinite);
                 return res;
             }

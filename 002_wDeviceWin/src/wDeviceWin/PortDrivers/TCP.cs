@@ -62,9 +62,14 @@ namespace wDeviceWin.PortDrivers
 			// afterwards.
 			if (_Socket.Connected) return Port.OpenResult.OK;
 			InternalClose();
-			return Port.OpenResult.ERROR;
+			return Port.OpenResult.Error;
 		}
 		public override void Close()
+		{
+			InternalClose();
+		}
+
+		public override void Close(bool forcedClose)
 		{
 			InternalClose();
 		}

@@ -64,7 +64,7 @@ namespace wDeviceWin.PortDrivers
 			catch
 			{
 				Close();
-				return Port.OpenResult.ERROR;
+				return Port.OpenResult.Error;
 			}
 		}
 
@@ -78,6 +78,11 @@ namespace wDeviceWin.PortDrivers
 			}
 			catch { }
 			_Udp = null;
+		}
+
+		public override void Close(bool forcedClose)
+		{
+			Close();
 		}
 
 		public override int Write(byte[] data)
@@ -110,6 +115,22 @@ namespace wDeviceWin.PortDrivers
 				return data.Length;
 			}
 			return -1;
+		}
+
+		/// <summary>
+		/// Waits up to timeout for a datagram and returns it whole; an empty array means nothing
+		/// arrived or the port is closed.
+		/// </summary>
+		public override byte[] ReadAvailable(int timeout)
+		{
+			if (_Udp == null) return new byte[] { };
+			int st = Environment.TickCount;
+			while (_Udp.Available < 1)
+				if (Ticks.TimedOut(st, timeout)) break;
+				else Thread.Sleep(1);
+			if (_Udp.Available >= 1)
+				return _Udp.Receive(ref _EndPoint);
+			return new byte[] { };
 		}
 
 		public override void SetConfig(string config)

@@ -152,7 +152,7 @@ namespace wDeviceWin.PortDrivers
 		public override Port.OpenResult Open(int maxWait)
 		{
 			if (!_PortLocationID.HasValue && _PortSerial == null)
-				return Port.OpenResult.ERROR;
+				return Port.OpenResult.Error;
 
 			try
 			{
@@ -169,14 +169,19 @@ namespace wDeviceWin.PortDrivers
 					return Port.OpenResult.OK;
 				}
 				_FtHandle = 0;
-				return Port.OpenResult.ERROR;
+				return Port.OpenResult.Error;
 			}
 			catch (Exception) { _FtHandle = 0; }
 
-			return Port.OpenResult.ERROR;
+			return Port.OpenResult.Error;
 		}
 
 		public override void Close()
+		{
+			InternalClose();
+		}
+
+		public override void Close(bool forcedClose)
 		{
 			InternalClose();
 		}

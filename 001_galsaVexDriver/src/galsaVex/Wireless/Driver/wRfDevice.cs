@@ -1,6 +1,6 @@
 using galsaVex.Attributes;
 using galsaVex.Driver;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Driver.Identify;
 using galsaVex.Driver.Measurement;
 using galsaVex.Interfaces;

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using galsaVex.Driver;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Driver.FirmwareUpdate;
 using galsaVex.Driver.Measurement;
 using galsaVex.Driver.RfInit;

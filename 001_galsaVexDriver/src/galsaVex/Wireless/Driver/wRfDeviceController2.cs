@@ -11,7 +11,7 @@ using galsaVex.Driver.Measurement;
 using galsaVex.Driver.FirmwareUpdate;
 using galsaVex.PortDriver;
 using galsaVex.Wireless.PortDriver;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using System.IO;
 
 namespace galsaVex.Wireless.Driver {
@@ -474,7 +474,7 @@ namespace galsaVex.Wireless.Driver {
 			Array.Copy(rfData, 1, fwData, 0, fwData.Length);
 
 			switch (cmdType) {
-				case (byte)FirmwareUpdateCommands.RequestUpdateInfo:
+				case (byte)RfFwUpdateCommand.UpdateInfo:
 					FirmwareUpdateData_Rf_UpdateInfo updInfo = new FirmwareUpdateData_Rf_UpdateInfo();
 					updInfo.DeserializeReadAnswer(fwData);
 					byte[] fwArray = null;
@@ -488,7 +488,7 @@ namespace galsaVex.Wireless.Driver {
 						FirmwareInfosRequested?.Invoke(this, updInfo.FirmwareId);
 					}
 					break;
-				case (byte)FirmwareUpdateCommands.RequestData:
+				case (byte)RfFwUpdateCommand.DataPart:
 					FirmwareUpdateData_Rf_DataPart part = new FirmwareUpdateData_Rf_DataPart();
 					part.DeserializeReadAnswer(fwData);
 					byte[] currFwArray = null;
@@ -534,12 +534,12 @@ namespace galsaVex.Wireless.Driver {
 						}
 					}
 					break;
-				case (byte)FirmwareUpdateCommands.EndUpdate:
+				case (byte)RfFwUpdateCommand.EndUpdate:
 					FirmwareUpdateData_Rf_EndUpdate end = new FirmwareUpdateData_Rf_EndUpdate();
 					SendFwUpdateResponse(rx, (byte)FirmwareUpdateStatus.Ok, end);
 					FirmwareUpdateDone?.Invoke(this, null);
 					break;
-				case (byte)FirmwareUpdateCommands.TestCommand:
+				case (byte)RfFwUpdateCommand.TestCommand:
 					FirmwareUpdateData_Rf_TestCommand req = new FirmwareUpdateData_Rf_TestCommand();
 					req.DeserializeReadAnswer(fwData);
 					this.FirmwareUpdateTestCommandRequested?.Invoke(this, Tuple.Create(rx, req));

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using galsaVex.Driver;
-using galsaVex.Driver.Enums;
+using galsaVex.Enums;
 using galsaVex.Driver.FirmwareUpdate;
 using galsaVex.Driver.Measurement;
 using galsaVex.Driver.RfInit;
@@ -396,11 +396,11 @@ namespace galsaVex.Wireless.Driver
                 SendInit(ird.Serial, addr, interv, tsGap, duration);
 
                 // wait for answer and resend if timeout
-                Amb8626RxBase r = _Module.Receive(100).GetAwaiter().GetResult();
+                Amb8626RxBase r = _Module.Receive(100, CancellationToken.None).GetAwaiter().GetResult();
                 if (r == null)
                 {
                     SendInit(ird.Serial, addr, interv, tsGap, duration);
-                    r = _Module.Receive(100).GetAwaiter().GetResult();
+                    r = _Module.Receive(100, CancellationToken.None).GetAwaiter().GetResult();
                 }
 
                 if (r != null)
@@ -427,7 +427,7 @@ namespace galsaVex.Wireless.Driver
             tx.TargetChannel = _Channel;
             tx.TargetNetId = 0xFF;
             tx.Data = Concat(new RfSyncData(_SyncTimeOffset).SerializeWriteParameter(), new byte[] { SYNC_FORMAT_INIT_REQUEST_ACK }, data.SerializeWriteParameter());
-            _Module.SendTelegram(tx).GetAwaiter().GetResult();
+            _Module.SendTelegram(tx, CancellationToken.None).GetAwaiter().GetResult();
         }
 
         void SendInit(uint serial, byte address, UInt16 intervall, byte waitBeforeListen, byte receiveDuration10ms)
@@ -445,7 +445,7 @@ namespace galsaVex.Wireless.Driver
             tx.TargetChannel = _Channel;
             tx.TargetNetId = 0xFF;
             tx.Data = Concat(new RfSyncData(_SyncTimeOffset).SerializeWriteParameter(), new byte[] { SYNC_FORMAT_INIT_DATA }, data.SerializeWriteParameter());
-            _Module.SendTelegram(tx).GetAwaiter().GetResult();
+            _Module.SendTelegram(tx, CancellationToken.None).GetAwaiter().GetResult();
         }
 
         void OnIncomingMeasurement(Amb8626RxTelegram rx, MeasurementData_Rf meas)
@@ -540,7 +540,7 @@ namespace galsaVex.Wireless.Driver
 
 
             tx.Data = syncData.SerializeWriteParameter(cmd, format, serial);
-            _Module.SendTelegram(tx).GetAwaiter().GetResult();
+            _Module.SendTelegram(tx, CancellationToken.None).GetAwaiter().GetResult();
 
         }
 
@@ -556,7 +556,7 @@ namespace galsaVex.Wireless.Driver
             do
             {
                 int sc = 750 - (Environment.TickCount - ts);
-                rx = _Module.Receive(sc).GetAwaiter().GetResult();
+                rx = _Module.Receive(sc, CancellationToken.None).GetAwaiter().GetResult();
 
                 if (rx != null)
                 {
@@ -733,7 +733,7 @@ namespace galsaVex.Wireless.Driver
             tx.TargetNetId = rx.SourceNetId;
             tx.Data = Concat(new byte[] { FW_UPDATE_COMMAND, status }, cmd.SerializeWriteParameter());
 
-            _Module.SendTelegram(tx).GetAwaiter().GetResult();
+            _Module.SendTelegram(tx, CancellationToken.None).GetAwaiter().GetResult();
         }
 
         byte[] Concat(params byte[][] inArr)

@@ -1,5 +1,4 @@
 using galsaVex.PortDriver;
-using galsaVex.PortDriver.PellaRa;
 using galsaVex.Model;
 
 namespace galsaVex.Wireless.PortDriver

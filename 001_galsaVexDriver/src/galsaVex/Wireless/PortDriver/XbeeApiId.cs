@@ -3,7 +3,7 @@ namespace galsaVex.Wireless.PortDriver
     /// <summary>
     /// Frame identifiers, with the response codes at 0x80 and above.
     /// </summary>
-    public enum XbeeApiId : byte { Tx64 = 0x00, Tx16 = 0x01, Rx16 = 0x81, TxStatus = 0x89 }
+    public enum XbeeApiId : byte { Tx64 = 0x00, Tx16 = 0x01, AtCmd = 0x08, AtCmdQueueParam = 0x09, RtAtCmd = 0x17, Rx16 = 0x81, TxStatus = 0x89 }
 
     /// <summary>
     /// Status byte reported for a transmission; Standard (0x00) means success.
