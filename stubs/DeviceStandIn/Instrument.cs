@@ -1,12 +1,20 @@
-// Stand-in for a measuring instrument (probe, clip or LAN logger), which these machines lack.
-// It is written from what the driver sends and reads (PellaRa.cs and the data classes): a
-// memory of answers seeded from a profile file, which write commands change.
+// Stand-in for a measuring instrument (probe, clip, LAN or Wi-Fi logger), which these machines
+// lack. It is written from what the driver sends and reads (PellaRa.cs and the data classes): a
+// memory of answers and a flat EEPROM seeded from a profile file, which write commands change.
 namespace DeviceStandIn;
 
 public class Instrument
 {
     public const byte CommandUnknown = 1;
     public const byte ParameterError = 2;
+    public const byte WriteProtected = 3;
+
+    const byte FirmwareUpdate = 0x12;
+    const byte ReadEeprom = 0x41, WriteEeprom = 0x42;
+    const byte WriteProtection = 0x44;
+    const byte ReadCalibration = 0x45, WriteCalibration = 0x46;
+    const byte SetPassword = 0x49, ResetPassword = 0x4A;
+    const byte PasswordOk = 85, PasswordNotOk = 170;
 
     /// <summary>
     /// Write commands and the read command whose answer they replace.
@@ -19,11 +27,31 @@ public class Instrument
         { 0x3A, 0x39 }, // log configuration
     };
 
-    const byte FirmwareUpdate = 0x12;
+    /// <summary>
+    /// Write commands whose payload starts with a key (an index) and the read command that
+    /// answers it for that key.
+    /// </summary>
+    static readonly Dictionary<byte, byte> KeyedReadOfWrite = new Dictionary<byte, byte>
+    {
+        { 0x74, 0x73 }, // Wi-Fi connection by index
+        { 0x76, 0x75 }, // NTC sensor curve by index
+    };
 
-    readonly Dictionary<byte, byte[]> _Answers = new Dictionary<byte, byte[]>();
+    /// <summary>
+    /// Answers by "XX" (command) or "XX:YY" (command and first parameter byte).
+    /// </summary>
+    readonly Dictionary<string, byte[]> _Answers = new Dictionary<string, byte[]>();
+    /// <summary>
+    /// Read commands whose answer is a region of the EEPROM: address and length.
+    /// </summary>
+    readonly Dictionary<byte, (int Address, int Length, bool Clip)> _Views = new Dictionary<byte, (int, int, bool)>();
     readonly object _Sync = new object();
+    readonly byte[] _Calibration = new byte[10 * 20];
     List<byte> _Image;
+
+    public byte[] Eeprom { get; private set; } = new byte[0];
+    public bool IsWriteProtected { get; private set; }
+    public string Password { get; private set; }
 
     /// <summary>
     /// The firmware image that the last completed update wrote, CRC checked; null before.
@@ -35,16 +63,34 @@ public class Instrument
     /// </summary>
     public List<(byte Command, byte[] Data)> Received { get; } = new List<(byte, byte[])>();
 
+    /// <summary>
+    /// Profile lines: "XX bytes" (answer of command XX), "XX:YY bytes" (answer of XX for the
+    /// parameter byte YY), "eeprom N" (size), "eeprom@A bytes" (EEPROM seed at decimal address A),
+    /// "XX = eeprom@A N" (XX answers N EEPROM bytes from A; with "clip" after it, the clip's image
+    /// of 4-byte aligned fields is answered packed). Lines of one key join; # starts a comment.
+    /// </summary>
     public Instrument(string profileFile)
     {
         foreach (string raw in File.ReadAllLines(profileFile))
         {
-            string line = raw.Split('#')[0].Trim();
-            if (line.Length == 0) continue;
-            byte[] bytes = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(b => Convert.ToByte(b, 16)).ToArray();
-            _Answers[bytes[0]] = (_Answers.TryGetValue(bytes[0], out var have) ? have : new byte[0]).Concat(bytes.Skip(1)).ToArray();
+            string[] tokens = raw.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (tokens.Length == 0) continue;
+            if (tokens[0] == "eeprom")
+                Eeprom = Enumerable.Repeat((byte)0xFF, int.Parse(tokens[1])).ToArray();
+            else if (tokens[0].StartsWith("eeprom@"))
+                Hex(tokens.Skip(1)).CopyTo(Eeprom, int.Parse(tokens[0].Substring(7)));
+            else if (tokens.Length > 1 && tokens[1] == "=")
+                _Views[Convert.ToByte(tokens[0], 16)] = (int.Parse(tokens[2].Substring(7)), int.Parse(tokens[3]), tokens.Length > 4);
+            else
+                _Answers[tokens[0]] = (_Answers.TryGetValue(tokens[0], out var have) ? have : new byte[0]).Concat(Hex(tokens.Skip(1))).ToArray();
         }
     }
+
+    static byte[] Hex(IEnumerable<string> tokens) => tokens.Select(b => Convert.ToByte(b, 16)).ToArray();
+
+    static string Key(byte command) => command.ToString("X2");
+
+    static string Key(byte command, byte key) => command.ToString("X2") + ":" + key.ToString("X2");
 
     /// <summary>
     /// Answers one request: the answer data, or null with error set to the exception code.
@@ -55,27 +101,108 @@ public class Instrument
         {
             Received.Add((command, data));
             error = 0;
-            if (command == FirmwareUpdate && _Answers.ContainsKey(FirmwareUpdate))
+            byte[] answer = null;
+            bool isWrite = ReadOfWrite.ContainsKey(command) || KeyedReadOfWrite.ContainsKey(command)
+                || command == WriteEeprom || command == WriteCalibration;
+            if (isWrite && IsWriteProtected)
+                error = WriteProtected;
+            else if (command == FirmwareUpdate && _Answers.ContainsKey(Key(FirmwareUpdate)))
+                answer = UpdateFirmware(data);
+            else if (command == WriteProtection && data.Length == 1)
             {
-                byte[] result = UpdateFirmware(data);
-                if (result == null) error = ParameterError;
-                return result;
+                IsWriteProtected = data[0] != 0;
+                answer = new byte[0];
             }
-            if (ReadOfWrite.TryGetValue(command, out byte read) && _Answers.TryGetValue(read, out byte[] old))
+            else if (command == ReadEeprom && Eeprom.Length > 0)
+                answer = data.Length == 3 ? EepromRegion(BitConverter.ToUInt16(data, 1), data[0])?.ToArray() : null;
+            else if (command == WriteEeprom && Eeprom.Length > 0)
             {
-                if (data.Length != old.Length)
+                if (data.Length > 2 && EepromRegion(BitConverter.ToUInt16(data, 0), data.Length - 2) != null)
                 {
-                    error = ParameterError;
-                    return null;
+                    data.Skip(2).ToArray().CopyTo(Eeprom, BitConverter.ToUInt16(data, 0));
+                    answer = new byte[0];
                 }
-                _Answers[read] = data;
-                return new byte[0];
             }
-            if (_Answers.TryGetValue(command, out byte[] answer))
-                return answer;
-            error = CommandUnknown;
-            return null;
+            else if (_Views.TryGetValue(command, out var view))
+                answer = view.Clip ? PackClipImage(EepromRegion(view.Address, view.Length).Value) : EepromRegion(view.Address, view.Length)?.ToArray();
+            else if (command == ReadCalibration && _Answers.ContainsKey(Key(ReadCalibration)))
+                answer = new byte[] { 0 }.Concat(_Calibration).ToArray();
+            else if (command == WriteCalibration && _Answers.ContainsKey(Key(ReadCalibration)))
+            {
+                if (data.Length == 22 && data[0] == 0 && data[1] < 10)
+                {
+                    Array.Copy(data, 2, _Calibration, data[1] * 20, 20);
+                    answer = new byte[0];
+                }
+            }
+            else if ((command == SetPassword || command == ResetPassword) && data.Length == 10 && _Answers.ContainsKey(Key(SetPassword)))
+                answer = new[] { ChangePassword(command, System.Text.Encoding.UTF8.GetString(data).TrimEnd('\0')) };
+            else if (ReadOfWrite.TryGetValue(command, out byte read) && _Answers.TryGetValue(Key(read), out byte[] old))
+            {
+                if (data.Length == old.Length)
+                {
+                    _Answers[Key(read)] = data;
+                    answer = new byte[0];
+                }
+            }
+            else if (KeyedReadOfWrite.TryGetValue(command, out byte keyedRead) && data.Length > 0)
+            {
+                _Answers[Key(keyedRead, data[0])] = data;
+                answer = new byte[0];
+            }
+            else if (data.Length > 0 && _Answers.TryGetValue(Key(command, data[0]), out byte[] keyed))
+                answer = keyed;
+            else if (_Answers.TryGetValue(Key(command), out byte[] plain))
+                answer = plain;
+            else if (KeyedReadOfWrite.ContainsValue(command))
+                error = ParameterError;
+            else
+                error = CommandUnknown;
+            if (answer == null && error == 0)
+                error = ParameterError;
+            return answer;
         }
+    }
+
+    /// <summary>
+    /// The EEPROM bytes from address on, or null where they run past its end.
+    /// </summary>
+    ArraySegment<byte>? EepromRegion(int address, int length)
+    {
+        if (length <= 0 || address + length > Eeprom.Length) return null;
+        return new ArraySegment<byte>(Eeprom, address, length);
+    }
+
+    /// <summary>
+    /// The clip keeps its measurement definition with every header field and value type padded to
+    /// 4 bytes; its answer packs the header fields to 2 bytes and each value to type, min, max.
+    /// </summary>
+    static byte[] PackClipImage(ArraySegment<byte> image)
+    {
+        var packed = new List<byte>();
+        for (int i = 0; i < 16; i += 4)
+            packed.AddRange(image.Slice(i, 2));
+        for (int i = 16; i + 12 <= image.Count; i += 12)
+        {
+            packed.Add(image[i]);
+            packed.AddRange(image.Slice(i + 4, 8));
+        }
+        return packed.ToArray();
+    }
+
+    /// <summary>
+    /// Setting stores the password; resetting clears it when the password matches.
+    /// </summary>
+    byte ChangePassword(byte command, string password)
+    {
+        if (command == SetPassword)
+        {
+            Password = password;
+            return PasswordOk;
+        }
+        if (Password != password) return PasswordNotOk;
+        Password = null;
+        return PasswordOk;
     }
 
     /// <summary>
@@ -85,7 +212,7 @@ public class Instrument
     /// </summary>
     byte[] UpdateFirmware(byte[] data)
     {
-        byte[] init = _Answers[FirmwareUpdate];
+        byte[] init = _Answers[Key(FirmwareUpdate)];
         int partLength = BitConverter.ToUInt16(init, 3);
         int size = partLength * BitConverter.ToUInt16(init, 5);
         switch (data[0])

@@ -20,17 +20,20 @@ public class TcpServer : IDisposable
         _Instrument = instrument;
         _Listener = new TcpListener(IPAddress.Loopback, port);
         _Listener.Start();
-        Task.Run(AcceptLoop);
+        new Thread(AcceptLoop) { IsBackground = true }.Start();
     }
 
-    async Task AcceptLoop()
+    /// <summary>
+    /// Each connection gets a thread of its own, so a busy thread pool never delays an answer.
+    /// </summary>
+    void AcceptLoop()
     {
         while (true)
         {
             TcpClient client;
-            try { client = await _Listener.AcceptTcpClientAsync(); }
+            try { client = _Listener.AcceptTcpClient(); }
             catch (Exception) { return; }
-            _ = Task.Run(() => Serve(client));
+            new Thread(() => Serve(client)) { IsBackground = true }.Start();
         }
     }
 

@@ -1,0 +1,197 @@
+using System.Reflection;
+using galsaVex.Driver.Calibration;
+using galsaVex.Driver.EEPROM;
+using galsaVex.Driver.GetDacSettings;
+using galsaVex.Driver.Gewichten;
+using galsaVex.Driver.Password;
+using galsaVex.Driver.Properties;
+using galsaVex.Driver.SensorData;
+using galsaVex.Driver.Test;
+using galsaVex.Driver.WifiConfiguration;
+using galsaVex.Driver.WriteProtection;
+using galsaVex.Enums;
+using galsaVex.Driver.MeasurementDefinition;
+using galsaVex.PortDriver;
+using Xunit;
+
+public class DeviceJobTests
+{
+    [Theory]
+    [InlineData("tcd", typeof(MeasurementDefinitionData_TCD))]
+    [InlineData("hf3a", typeof(MeasurementDefinitionData_HC2A))]
+    [InlineData("hc2a", typeof(MeasurementDefinitionData_HC2U))]
+    [InlineData("analogfrontend", typeof(MeasurementDefinitionData_Analog_Frontend))]
+    [InlineData("hcd", typeof(MeasurementDefinitionData_Probe))]
+    [InlineData("clip", typeof(MeasurementDefinitionData_Clip))]
+    public void MeasurementDefinitionRoundTrip(string profile, Type expected)
+    {
+        var device = StandIn.Identified(profile, out var instrument);
+        var definition = device.CreateSpecific<MeasurementDefinitionData>();
+        Assert.IsType(expected, definition);
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(definition));
+        var specs = (IMeasureDefinitionData_HWSpecs)definition;
+        Assert.Equal(100, specs.StartupTime);
+        specs.StartupTime = 1234;
+        specs.MinSupplyVoltage = 3000;
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(definition));
+
+        var back = (IMeasureDefinitionData_HWSpecs)device.CreateSpecific<MeasurementDefinitionData>();
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(back));
+        Assert.Equal(1234, back.StartupTime);
+        Assert.Equal(3000, back.MinSupplyVoltage);
+        Assert.Equal(200, back.MeasureDuration);
+    }
+
+    [Fact]
+    public void EepromBlocks()
+    {
+        var device = StandIn.Identified("hcd", out var instrument);
+        var write = device.CreateSpecific<EEPROMData_Probe>();
+        write.Address = 300;
+        write.Data = new byte[] { 1, 2, 3 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(write));
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(new EEPROMDataByteArray_Probe { Address = 303, HexData = "0x04 0x05\r\n06" }));
+        var list = new EEPROMDataByteList_Probe();
+        list.Entries.Add(new EEPROMDataByteList_Probe.WriteEntry { Address = 307, Value = 8 });
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(list));
+        var read = new EEPROMData_Probe { Address = 300, Length = 8 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(read));
+        Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 0xFF, 8 }, read.Data);
+        Assert.Equal(PellaRa.Status.ParameterError, device.Read(new EEPROMData_Probe { Address = 1020, Length = 8 }));
+    }
+
+    [Theory]
+    [InlineData("hcd", typeof(EEPROMDataTempComp_Probe))]
+    [InlineData("hcdic", typeof(EEPROMDataTempComp_HCD_IC))]
+    [InlineData("hcd", typeof(EEPROMDataPTABFactors_Probe))]
+    [InlineData("hcd", typeof(EEPROMDataHumiLinearity_Probe))]
+    [InlineData("hcd", typeof(EEPROMDataHub_Probe))]
+    [InlineData("hf3a", typeof(EEPROMDataHumiSensorCurve_HC2A))]
+    [InlineData("hc2a", typeof(EEPROMDataHumiSensorCurve_HC2U))]
+    [InlineData("hf3a", typeof(EEPROMDataTempCompHumi_HC2A))]
+    [InlineData("hc2a", typeof(EEPROMDataTempCompHumi_HC2U))]
+    [InlineData("hf3a", typeof(EEPROMDataTempCompOutput_HC2A_2))]
+    [InlineData("hc2a", typeof(EEPROMDataTempCompOutput_HC2U))]
+    public void EepromTableRoundTrip(string profile, Type table)
+    {
+        var device = StandIn.Identified(profile, out _);
+        Assert.Contains(table, device.GetSupportedTypes());
+        object written = Activator.CreateInstance(table);
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(written));
+        var values = table.GetProperties().Where(p => p.CanWrite && p.GetSetMethod() != null).ToList();
+        foreach (PropertyInfo p in values)
+        {
+            object v = p.GetValue(written);
+            if (v is float[] f) p.SetValue(written, f.Select((_, i) => (i % 5) * 0.5f - 1f).ToArray());
+            else if (v is short[] s) p.SetValue(written, s.Select((_, i) => (short)(i * 3 - 50)).ToArray());
+            else if (v is float) p.SetValue(written, 1.5f);
+            else if (v is byte) p.SetValue(written, (byte)7);
+        }
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(written));
+
+        object back = Activator.CreateInstance(table);
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(back));
+        foreach (PropertyInfo p in values)
+            Assert.Equal(p.GetValue(written), p.GetValue(back));
+    }
+
+    [Fact]
+    public void CalibrationHistory()
+    {
+        var device = StandIn.Identified("tcd", out _);
+        var point = device.CreateSpecific<WriteCalibration_Probe>();
+        point.Index = 2;
+        point.TimeStamp = new DateTime(2026, 3, 1, 12, 0, 0, DateTimeKind.Utc);
+        point.TempMeasured = 20.1f;
+        point.TempRef = 20.0f;
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(point));
+        var history = device.CreateSpecific<CalibrationData_Probe>();
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(history));
+        Assert.Equal(point.TimeStamp, history.Calibrations[2].TimeStamp);
+        Assert.Equal(20.1f, history.Calibrations[2].TempMeasured);
+        Assert.Equal(20.0f, history.Calibrations[2].TempRef);
+        Assert.Equal(0f, history.Calibrations[1].TempRef);
+        Assert.Equal(PellaRa.Status.ParameterError, device.Write(new WriteCalibration_Probe { Index = 10 }));
+    }
+
+    [Fact]
+    public void WeightingAndDacSettings()
+    {
+        var probe = StandIn.Identified("hcd", out var instrument);
+        Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new GewichtenDataHumi_Probe { Value = 1.5f }));
+        var sent = instrument.Received.Last();
+        Assert.Equal(0x2F, sent.Command);
+        Assert.Equal(new byte[] { (byte)MeasurePointType.Humi, 0, 0 }.Concat(BitConverter.GetBytes(1.5f)), sent.Data);
+
+        var transmitter = StandIn.Identified("hc2a", out _);
+        DacSettingData dac = null;
+        Assert.Equal(PellaRa.Status.NO_ERROR, transmitter.ReadSpecific(ref dac));
+        Assert.IsType<DacSetting_HC2A>(dac);
+        Assert.Equal(2, dac.NumberOfValues);
+        Assert.Equal(2, dac.OutputValues.Length);
+        Assert.Equal(-40f, dac.OutputValues[1].OutputScalingLow);
+    }
+
+    [Fact]
+    public void PasswordAndWriteProtection()
+    {
+        var transmitter = StandIn.Identified("hf3a", out var instrument);
+        var set = new PasswordSet { Password = "secret" };
+        Assert.Equal(PellaRa.Status.NO_ERROR, transmitter.Write(set));
+        Assert.Equal(StatePassword.Ok, set.Status);
+        var wrong = new PasswordReset { Password = "guess" };
+        Assert.Equal(PellaRa.Status.NO_ERROR, transmitter.Write(wrong));
+        Assert.Equal(StatePassword.Not_Ok, wrong.Status);
+        var reset = new PasswordReset { Password = "secret" };
+        Assert.Equal(PellaRa.Status.NO_ERROR, transmitter.Write(reset));
+        Assert.Equal(StatePassword.Ok, reset.Status);
+        Assert.Null(instrument.Password);
+
+        var probe = StandIn.Identified("hcd", out _);
+        var props = probe.CreateSpecific<PropertiesData>();
+        Assert.Equal(PellaRa.Status.NO_ERROR, probe.Read(props));
+        Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new WriteProtectionData { EnableWriteProtection = true }));
+        Assert.Equal(PellaRa.Status.WriteProtected, probe.Write(props));
+        Assert.Equal(PellaRa.Status.WriteProtected, probe.Write(new EEPROMData_Probe { Address = 10, Data = new byte[] { 1 } }));
+        Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new WriteProtectionData { EnableWriteProtection = false }));
+        Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(props));
+    }
+
+    [Fact]
+    public void WifiConnectionsAndNtcCurvesByIndex()
+    {
+        var logger = StandIn.Identified("wifilogger", out _);
+        var wifi = logger.CreateSpecific<WifiConnectionData>();
+        wifi.Index = 1;
+        wifi.SSID = "lab";
+        wifi.Password = "pass1234";
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Write(wifi));
+        var ntc = (NtcCurveSensorData_WifiLogger)logger.CreateSpecific<NtcCurveSensorData>();
+        ntc.Index = 2;
+        ntc.Name = "NTC 10k";
+        ntc.Entries = new[] { new NtcCurveSensorDataEntry { ResistorValue = 3000, TemperatureValue = 50 }, new NtcCurveSensorDataEntry { ResistorValue = 30000, TemperatureValue = 0 } };
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Write(ntc));
+
+        var wifiBack = new WifiConnectionData_WifiLogger { Index = 1 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Read(wifiBack));
+        Assert.Equal("lab", wifiBack.SSID);
+        Assert.Equal("pass1234", wifiBack.Password);
+        var ntcBack = new NtcCurveSensorData_WifiLogger { Index = 2 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Read(ntcBack));
+        Assert.Equal("NTC 10k", ntcBack.Name);
+        Assert.Equal(new float[] { 30000, 3000 }, ntcBack.Entries.Select(e => e.ResistorValue));
+        Assert.Equal(PellaRa.Status.ParameterError, logger.Read(new WifiConnectionData_WifiLogger { Index = 0 }));
+    }
+
+    [Fact]
+    public void TestCommands()
+    {
+        var logger = StandIn.Identified("lanlogger", out var instrument);
+        var revision = logger.CreateSpecific<TestDataReadFirmwareRevision>();
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Read(revision));
+        Assert.Equal("2.07.1", revision.Revision);
+        Assert.Equal(PellaRa.Status.NO_ERROR, logger.Write(logger.CreateSpecific<TestDataReset>()));
+        Assert.Equal((0x60, (byte)TestCommand_Modbus.Reset), (instrument.Received.Last().Command, instrument.Received.Last().Data[0]));
+        Assert.Equal(PellaRa.Status.CommandUnknown, logger.Read(logger.CreateSpecific<TestDataReadFlashType>()));
+    }
+}
