@@ -5,6 +5,7 @@ using galsaVex.Driver.GetDacSettings;
 using galsaVex.Driver.Gewichten;
 using galsaVex.Driver.Password;
 using galsaVex.Driver.Properties;
+using galsaVex.Driver.SAG;
 using galsaVex.Driver.SensorData;
 using galsaVex.Driver.Test;
 using galsaVex.Driver.WifiConfiguration;
@@ -193,5 +194,38 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, logger.Write(logger.CreateSpecific<TestDataReset>()));
         Assert.Equal((0x60, (byte)TestCommand_Modbus.Reset), (instrument.Received.Last().Command, instrument.Received.Last().Data[0]));
         Assert.Equal(PellaRa.Status.CommandUnknown, logger.Read(logger.CreateSpecific<TestDataReadFlashType>()));
+    }
+
+    [Fact]
+    public void GatewayManagesDevices()
+    {
+        var gateway = StandIn.Identified("sag", out var instrument);
+        var search = new SearchDeviceData { DeviceType = SAG_SaveDeviceType.ConverterDeviceAC3000, Host = "converter-1" };
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(search));
+        var found = Assert.Single(search.Results);
+        Assert.Equal(20123456u, found.Serial);
+        Assert.Equal(MeasurePointType.Temp, found.Points[1].PointType);
+
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new AddDeviceData { AddDevice = _SAGData.AddDeviceConfig.FromSearchResult(found, 60) }));
+        var rf = new AddRfDeviceData { Serial = 30000001, Description = "Cold room", RfAddress = 5, Interval = 120, Points = found.Points };
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(rf));
+        var info = new DeviceInfoData { DeviceIndex = 0 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
+        Assert.Equal((20123456u, "HygroLog AC3011", "12", 60, SAG_SaveDeviceType.ConverterDeviceAC3000, (byte)2),
+            (info.Serial, info.Description, info.Host, info.Interval, info.Type, info.MeasurePointCount));
+
+        var change = new ChangeDeviceDescriptionAndIntervalData { ChangeDeviceId = info.Id, DeviceDescription = "Lab", DeviceInterval = 300 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(change));
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
+        Assert.Equal(("Lab", 300), (info.Description, info.Interval));
+
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new DeletedDeviceData { DeleteDeviceId = info.Id }));
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
+        Assert.Equal((30000001u, (byte)5, 120), (info.Serial, info.Address, info.Interval));
+        Assert.Equal(PellaRa.Status.ParameterError, gateway.Read(new DeviceInfoData { DeviceIndex = 1 }));
+        Assert.Equal(PellaRa.Status.ParameterError, gateway.Write(new DeletedDeviceData { DeleteDeviceId = 99 }));
+
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new EnableRespondPairingData { Enable = true }));
+        Assert.True(instrument.Gateway.RespondsToPairing);
     }
 }

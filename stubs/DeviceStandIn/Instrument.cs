@@ -49,6 +49,11 @@ public class Instrument
     readonly byte[] _Calibration = new byte[10 * 20];
     List<byte> _Image;
 
+    /// <summary>
+    /// The gateway's device management, where the profile names a gateway.
+    /// </summary>
+    public Gateway Gateway { get; private set; }
+
     public byte[] Eeprom { get; private set; } = new byte[0];
     public bool IsWriteProtected { get; private set; }
     public string Password { get; private set; }
@@ -66,6 +71,7 @@ public class Instrument
     /// <summary>
     /// Profile lines: "XX bytes" (answer of command XX), "XX:YY bytes" (answer of XX for the
     /// parameter byte YY), "eeprom N" (size), "eeprom@A bytes" (EEPROM seed at decimal address A),
+    /// "gateway F" (the gateway's device management, F its search results),
     /// "XX = eeprom@A N" (XX answers N EEPROM bytes from A; with "clip" after it, the clip's image
     /// of 4-byte aligned fields is answered packed). Lines of one key join; # starts a comment.
     /// </summary>
@@ -75,7 +81,9 @@ public class Instrument
         {
             string[] tokens = raw.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (tokens.Length == 0) continue;
-            if (tokens[0] == "eeprom")
+            if (tokens[0] == "gateway")
+                Gateway = new Gateway(Path.Combine(Path.GetDirectoryName(profileFile), tokens[1]));
+            else if (tokens[0] == "eeprom")
                 Eeprom = Enumerable.Repeat((byte)0xFF, int.Parse(tokens[1])).ToArray();
             else if (tokens[0].StartsWith("eeprom@"))
                 Hex(tokens.Skip(1)).CopyTo(Eeprom, int.Parse(tokens[0].Substring(7)));
@@ -108,6 +116,8 @@ public class Instrument
                 error = WriteProtected;
             else if (command == FirmwareUpdate && _Answers.ContainsKey(Key(FirmwareUpdate)))
                 answer = UpdateFirmware(data);
+            else if (command == 0x61 && Gateway != null)
+                answer = data.Length > 0 ? Gateway.Handle(data) : null;
             else if (command == WriteProtection && data.Length == 1)
             {
                 IsWriteProtected = data[0] != 0;
