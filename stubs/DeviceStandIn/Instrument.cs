@@ -11,6 +11,7 @@ public class Instrument
 
     const byte FirmwareUpdate = 0x12;
     const byte ReadEeprom = 0x41, WriteEeprom = 0x42;
+    const byte WriteLogConfig = 0x3A;
     const byte WriteProtection = 0x44;
     const byte ReadCalibration = 0x45, WriteCalibration = 0x46;
     const byte SetPassword = 0x49, ResetPassword = 0x4A;
@@ -55,6 +56,7 @@ public class Instrument
     public Gateway Gateway { get; private set; }
 
     public byte[] Eeprom { get; private set; } = new byte[0];
+    public Logs Logs { get; } = new Logs();
     public bool IsWriteProtected { get; private set; }
     public string Password { get; private set; }
 
@@ -71,7 +73,7 @@ public class Instrument
     /// <summary>
     /// Profile lines: "XX bytes" (answer of command XX), "XX:YY bytes" (answer of XX for the
     /// parameter byte YY), "eeprom N" (size), "eeprom@A bytes" (EEPROM seed at decimal address A),
-    /// "gateway F" (the gateway's device management, F its search results),
+    /// "log XX form ..." (see Logs), "gateway F" (the gateway's device management, F its search results),
     /// "XX = eeprom@A N" (XX answers N EEPROM bytes from A; with "clip" after it, the clip's image
     /// of 4-byte aligned fields is answered packed). Lines of one key join; # starts a comment.
     /// </summary>
@@ -81,7 +83,9 @@ public class Instrument
         {
             string[] tokens = raw.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (tokens.Length == 0) continue;
-            if (tokens[0] == "gateway")
+            if (tokens[0] == "log")
+                Logs.Declare(tokens);
+            else if (tokens[0] == "gateway")
                 Gateway = new Gateway(Path.Combine(Path.GetDirectoryName(profileFile), tokens[1]));
             else if (tokens[0] == "eeprom")
                 Eeprom = Enumerable.Repeat((byte)0xFF, int.Parse(tokens[1])).ToArray();
@@ -116,6 +120,8 @@ public class Instrument
                 error = WriteProtected;
             else if (command == FirmwareUpdate && _Answers.ContainsKey(Key(FirmwareUpdate)))
                 answer = UpdateFirmware(data);
+            else if (Logs.Handles(command))
+                answer = Logs.Handle(command, data);
             else if (command == 0x61 && Gateway != null)
                 answer = data.Length > 0 ? Gateway.Handle(data) : null;
             else if (command == WriteProtection && data.Length == 1)
@@ -149,9 +155,10 @@ public class Instrument
                 answer = new[] { ChangePassword(command, System.Text.Encoding.UTF8.GetString(data).TrimEnd('\0')) };
             else if (ReadOfWrite.TryGetValue(command, out byte read) && _Answers.TryGetValue(Key(read), out byte[] old))
             {
-                if (data.Length == old.Length)
+                // the log configuration's answer goes on with state that the write leaves alone
+                if (data.Length == old.Length || (command == WriteLogConfig && data.Length < old.Length))
                 {
-                    _Answers[Key(read)] = data;
+                    _Answers[Key(read)] = data.Concat(old.Skip(data.Length)).ToArray();
                     answer = new byte[0];
                 }
             }
@@ -161,7 +168,12 @@ public class Instrument
                 answer = new byte[0];
             }
             else if (data.Length > 0 && _Answers.TryGetValue(Key(command, data[0]), out byte[] keyed))
+            {
                 answer = keyed;
+                // the test commands that clear the logged data and the event log
+                if (command == 0x60 && data[0] == 0x04 && Logs.Handles(0x05)) Logs.Store(0x05).Clear();
+                if (command == 0x60 && data[0] == 0x03 && Logs.Handles(0x50)) Logs.Store(0x50).Clear();
+            }
             else if (_Answers.TryGetValue(Key(command), out byte[] plain))
                 answer = plain;
             else if (KeyedReadOfWrite.ContainsValue(command))

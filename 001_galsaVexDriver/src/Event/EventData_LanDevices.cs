@@ -59,14 +59,13 @@ namespace galsaVex.Driver.Event
                         do
                         {
                             rs = await functions.Read(read);
-                            // A transport failure does not end the loop on its own. The loop ends
-                            // only when read.Status stops being Ok.
+                            // A transport failure ends the loop, as does a status other than Ok.
                             if ((rs == Status.NO_ERROR) && (read.Status != LogDataReadStatus.Error))
                             {
                                 pages.Add(read.PageData);
                             }
                         }
-                        while (read.Status == LogDataReadStatus.Ok);
+                        while ((rs == Status.NO_ERROR) && (read.Status == LogDataReadStatus.Ok));
 
                         // All pages are parsed only after the whole transfer succeeded, so a
                         // failed transfer adds no entries at all.

@@ -580,9 +580,9 @@ namespace galsaVex.Driver.Log
         }
 
         /// <summary>
-        /// Wherever consecutive timestamps differ, the method inserts two PositiveInfinity markers
-        /// one tick after the previous entry and one tick before the current one. The markers copy
-        /// the current entry's keys and value counts.
+        /// Wherever a step is longer than the step before it, the method inserts two
+        /// PositiveInfinity markers one tick after the previous entry and one tick before the
+        /// current one. The markers copy the current entry's keys and value counts.
         /// </summary>
         public static List<LogDataEntry> CheckIntervallAddHoles(List<LogDataEntry> allEnts)
         {
@@ -595,11 +595,9 @@ namespace galsaVex.Driver.Log
             {
                 var c = allEnts[i];
 
-                dif = c.Timestamp - old;
-
-                // dif is derived from the same two timestamps, so this test compares old+dif with
-                // c.Timestamp. The first entry never gets markers.
-                if (i > 0 && old.Add(dif) < c.Timestamp)
+                // dif still holds the interval between the two entries before c, so a longer
+                // step to c is a hole. The first two entries never get markers.
+                if (i > 1 && old.Add(dif) < c.Timestamp)
                 {
                     DateTime n1 = old.AddTicks(1);
                     DateTime n2 = c.Timestamp.AddTicks(-1);
@@ -623,6 +621,7 @@ namespace galsaVex.Driver.Log
                 }
 
                 specialList.Add(c);
+                dif = c.Timestamp - old;
                 old = c.Timestamp;
             }
 

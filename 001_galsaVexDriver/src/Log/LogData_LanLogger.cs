@@ -51,10 +51,8 @@ namespace galsaVex.Driver.Log
                         // step2: read pages
                         LogData_LanLogger_Read pageread = new LogData_LanLogger_Read();
 
-                        // The loop ends only on the device's page status. If a transport error
-                        // leaves Status at Ok, the same request repeats. If a later read succeeds,
-                        // that earlier error is lost, because only the last status is checked
-                        // below.
+                        // The loop ends on a transport error or when the device's page status is
+                        // no longer Ok.
                         do
                         {
                             status = await functions.Read(pageread);
@@ -67,7 +65,7 @@ namespace galsaVex.Driver.Log
                                 }
 
                             }
-                        } while (pageread.Status == LogDataReadStatus.Ok);
+                        } while (status == PortDriver.PellaRa.Status.NO_ERROR && pageread.Status == LogDataReadStatus.Ok);
 
                         if (status == PortDriver.PellaRa.Status.NO_ERROR)
                         {
