@@ -121,7 +121,7 @@ public class CoreDeviceTests
         var update = Assert.IsType<FirmwareUpdateData_LanDevices>(device.CreateSpecific<FirmwareUpdateData>());
         update.FirmwareData = file;
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(update));
-        Assert.Equal(image, instrument.FirmwareImage);
+        Assert.Equal(image, instrument.Firmware.Image);
         Assert.Equal(16, progress.Last());
         Assert.Equal(16, progress.Count);
     }

@@ -9,7 +9,6 @@ public class Instrument
     public const byte ParameterError = 2;
     public const byte WriteProtected = 3;
 
-    const byte FirmwareUpdate = 0x12;
     const byte ReadEeprom = 0x41, WriteEeprom = 0x42;
     const byte WriteLogConfig = 0x3A;
     const byte WriteProtection = 0x44;
@@ -48,7 +47,6 @@ public class Instrument
     readonly Dictionary<byte, (int Address, int Length, bool Clip)> _Views = new Dictionary<byte, (int, int, bool)>();
     readonly object _Sync = new object();
     readonly byte[] _Calibration = new byte[10 * 20];
-    List<byte> _Image;
 
     /// <summary>
     /// The gateway's device management, where the profile names a gateway.
@@ -61,9 +59,9 @@ public class Instrument
     public string Password { get; private set; }
 
     /// <summary>
-    /// The firmware image that the last completed update wrote, CRC checked; null before.
+    /// The firmware update side, where the profile names one.
     /// </summary>
-    public byte[] FirmwareImage { get; private set; }
+    public Firmware Firmware { get; private set; }
 
     /// <summary>
     /// Every command the instrument received, in order, with its data.
@@ -73,7 +71,7 @@ public class Instrument
     /// <summary>
     /// Profile lines: "XX bytes" (answer of command XX), "XX:YY bytes" (answer of XX for the
     /// parameter byte YY), "eeprom N" (size), "eeprom@A bytes" (EEPROM seed at decimal address A),
-    /// "log XX form ..." (see Logs), "gateway F" (the gateway's device management, F its search results),
+    /// "firmware style ..." and "log XX form ..." (see Firmware and Logs), "gateway F" (the gateway's device management, F its search results),
     /// "XX = eeprom@A N" (XX answers N EEPROM bytes from A; with "clip" after it, the clip's image
     /// of 4-byte aligned fields is answered packed). Lines of one key join; # starts a comment.
     /// </summary>
@@ -83,7 +81,9 @@ public class Instrument
         {
             string[] tokens = raw.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (tokens.Length == 0) continue;
-            if (tokens[0] == "log")
+            if (tokens[0] == "firmware")
+                Firmware = new Firmware(tokens);
+            else if (tokens[0] == "log")
                 Logs.Declare(tokens);
             else if (tokens[0] == "gateway")
                 Gateway = new Gateway(Path.Combine(Path.GetDirectoryName(profileFile), tokens[1]));
@@ -118,8 +118,8 @@ public class Instrument
                 || command == WriteEeprom || command == WriteCalibration;
             if (isWrite && IsWriteProtected)
                 error = WriteProtected;
-            else if (command == FirmwareUpdate && _Answers.ContainsKey(Key(FirmwareUpdate)))
-                answer = UpdateFirmware(data);
+            else if (Firmware != null && Firmware.Handles(command))
+                answer = Firmware.Handle(command, data);
             else if (Logs.Handles(command))
                 answer = Logs.Handle(command, data);
             else if (command == 0x61 && Gateway != null)
@@ -225,35 +225,6 @@ public class Instrument
         if (Password != password) return PasswordNotOk;
         Password = null;
         return PasswordOk;
-    }
-
-    /// <summary>
-    /// LAN device update: sub-command 1 answers the profile's status, firmware id, part length and
-    /// part count; 2 takes one part or a count of blank (0xFF) parts and answers 1, or 0 for the
-    /// last part; 3 takes the CRC16 of the image and answers 1 when it matches.
-    /// </summary>
-    byte[] UpdateFirmware(byte[] data)
-    {
-        byte[] init = _Answers[Key(FirmwareUpdate)];
-        int partLength = BitConverter.ToUInt16(init, 3);
-        int size = partLength * BitConverter.ToUInt16(init, 5);
-        switch (data[0])
-        {
-            case 1:
-                _Image = new List<byte>();
-                return init;
-            case 2 when _Image != null:
-                if (data[1] == 1)
-                    _Image.AddRange(Enumerable.Repeat((byte)0xFF, partLength * BitConverter.ToUInt16(data, 2)));
-                else
-                    _Image.AddRange(data.Skip(2));
-                return new byte[] { (byte)(_Image.Count < size ? 1 : 0) };
-            case 3 when _Image != null:
-                bool ok = _Image.Count == size && Crc16(_Image) == BitConverter.ToUInt16(data, 1);
-                if (ok) FirmwareImage = _Image.ToArray();
-                return new byte[] { (byte)(ok ? 1 : 0) };
-        }
-        return null;
     }
 
     /// <summary>

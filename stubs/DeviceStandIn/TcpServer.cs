@@ -70,6 +70,8 @@ public class TcpServer : IDisposable
                     reply.Add(command);
                     reply.AddRange(answer);
                     stream.Write(reply.ToArray());
+                    if (_Instrument.Firmware?.BootloaderRequested == true)
+                        _Instrument.Firmware.ServeBootloader(stream);
                 }
             }
             catch (Exception)

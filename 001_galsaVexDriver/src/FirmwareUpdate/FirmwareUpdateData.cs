@@ -335,10 +335,10 @@ namespace galsaVex.Driver.FirmwareUpdate
                     }
                     if (readFinished)
                     {
-                        // Size is rounded up to whole blocks from the highest written address;
-                        // e.g. data ending at 0x08000201 with BLOCK_SIZE 256 gives
-                        // ceil(0x200/256)*256 = 512 bytes.
-                        int newSize = Convert.ToInt32(Math.Ceiling((double)(addr - APP_START_ADDR - 1) / BLOCK_SIZE)) * BLOCK_SIZE;
+                        // Size is rounded up to whole blocks from the address after the last
+                        // written byte; e.g. data up to 0x08000200 with BLOCK_SIZE 256 gives
+                        // ceil(0x201/256)*256 = 768 bytes.
+                        int newSize = Convert.ToInt32(Math.Ceiling((double)(addr - APP_START_ADDR) / BLOCK_SIZE)) * BLOCK_SIZE;
                         byte[] newArray = new byte[newSize];
                         Array.Copy(rawData, 0, newArray, 0, newSize);
                         return newArray;
