@@ -55,6 +55,11 @@ public class Instrument
 
     public byte[] Eeprom { get; private set; } = new byte[0];
     public Logs Logs { get; } = new Logs();
+
+    /// <summary>
+    /// The adjustment state, where the profile names one.
+    /// </summary>
+    public Adjust Adjust { get; private set; }
     public bool IsWriteProtected { get; private set; }
     public string Password { get; private set; }
 
@@ -71,7 +76,8 @@ public class Instrument
     /// <summary>
     /// Profile lines: "XX bytes" (answer of command XX), "XX:YY bytes" (answer of XX for the
     /// parameter byte YY), "eeprom N" (size), "eeprom@A bytes" (EEPROM seed at decimal address A),
-    /// "firmware style ..." and "log XX form ..." (see Firmware and Logs), "gateway F" (the gateway's device management, F its search results),
+    /// "adjust N" (adjustments with up to N acquired points, see Adjust), "firmware style ..." and
+    /// "log XX form ..." (see Firmware and Logs), "gateway F" (the gateway's device management, F its search results),
     /// "XX = eeprom@A N" (XX answers N EEPROM bytes from A; with "clip" after it, the clip's image
     /// of 4-byte aligned fields is answered packed). Lines of one key join; # starts a comment.
     /// </summary>
@@ -81,7 +87,9 @@ public class Instrument
         {
             string[] tokens = raw.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (tokens.Length == 0) continue;
-            if (tokens[0] == "firmware")
+            if (tokens[0] == "adjust")
+                Adjust = new Adjust(int.Parse(tokens[1]));
+            else if (tokens[0] == "firmware")
                 Firmware = new Firmware(tokens);
             else if (tokens[0] == "log")
                 Logs.Declare(tokens);
@@ -120,6 +128,8 @@ public class Instrument
                 error = WriteProtected;
             else if (Firmware != null && Firmware.Handles(command))
                 answer = Firmware.Handle(command, data);
+            else if (Adjust != null && Adjust.Handles(command))
+                answer = Adjust.Handle(command, data);
             else if (Logs.Handles(command))
                 answer = Logs.Handle(command, data);
             else if (command == 0x61 && Gateway != null)
