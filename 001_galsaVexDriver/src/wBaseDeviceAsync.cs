@@ -485,7 +485,7 @@ namespace galsaVex.Driver
 
         void IObjectCustomReadWriteFunctions.ConfigurePort(int hnd, string configuration)
         {
-            Port.Config(hnd, configuration);
+            PortAsync.Config(hnd, configuration);
         }
 
         Task IObjectCustomReadWriteFunctions.WriteProtocolMessage(int hnd, byte command, byte[] data)

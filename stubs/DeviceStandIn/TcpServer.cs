@@ -13,6 +13,11 @@ public class TcpServer : IDisposable
     public int Port => ((IPEndPoint)_Listener.LocalEndpoint).Port;
 
     /// <summary>
+    /// How many connections the clients made.
+    /// </summary>
+    public int Connections { get; private set; }
+
+    /// <summary>
     /// Listens on 127.0.0.1; port 0 takes a free one.
     /// </summary>
     public TcpServer(Instrument instrument, int port)
@@ -33,6 +38,7 @@ public class TcpServer : IDisposable
             TcpClient client;
             try { client = _Listener.AcceptTcpClient(); }
             catch (Exception) { return; }
+            Connections++;
             new Thread(() => Serve(client)) { IsBackground = true }.Start();
         }
     }
@@ -51,25 +57,8 @@ public class TcpServer : IDisposable
                 {
                     byte[] mbap = ReadExactly(stream, 6);
                     byte[] pdu = ReadExactly(stream, (mbap[4] << 8) | mbap[5]);
-                    // address, function, 2-byte length (big-endian), command, data
-                    byte[] data = pdu.Skip(5).ToArray();
-                    byte[] answer = _Instrument.Handle(pdu[4], data, out byte error);
-                    byte command = pdu[4];
-                    if (answer == null)
-                    {
-                        command |= 0x80;
-                        answer = new[] { error };
-                    }
-                    var reply = new List<byte> { mbap[0], mbap[1], 0, 0 };
-                    reply.Add((byte)((answer.Length + 5) >> 8));
-                    reply.Add((byte)(answer.Length + 5));
-                    reply.Add(pdu[0]);
-                    reply.Add(pdu[1]);
-                    // The inner length is little-endian in the answer, as ReadTcpMessage reads it.
-                    reply.AddRange(BitConverter.GetBytes((ushort)answer.Length));
-                    reply.Add(command);
-                    reply.AddRange(answer);
-                    stream.Write(reply.ToArray());
+                    byte[] reply = Answer(_Instrument, mbap.Concat(pdu).ToArray());
+                    stream.Write(reply);
                     if (_Instrument.Firmware?.BootloaderRequested == true)
                         _Instrument.Firmware.ServeBootloader(stream);
                 }
@@ -79,6 +68,29 @@ public class TcpServer : IDisposable
                 // the client closed the connection
             }
         }
+    }
+
+    /// <summary>
+    /// The answer to one request frame: MBAP header, then address, function, 2-byte length
+    /// (big-endian), command and data. The answer's inner length is little-endian, as
+    /// ReadTcpMessage reads it.
+    /// </summary>
+    public static byte[] Answer(Instrument instrument, byte[] request)
+    {
+        if (request.Length < 11) return null;
+        byte[] data = request.Skip(11).ToArray();
+        byte command = request[10];
+        byte[] answer = instrument.Handle(command, data, out byte error);
+        if (answer == null)
+        {
+            command |= 0x80;
+            answer = new[] { error };
+        }
+        var reply = new List<byte> { request[0], request[1], 0, 0, (byte)((answer.Length + 5) >> 8), (byte)(answer.Length + 5), request[6], request[7] };
+        reply.AddRange(BitConverter.GetBytes((ushort)answer.Length));
+        reply.Add(command);
+        reply.AddRange(answer);
+        return reply.ToArray();
     }
 
     static byte[] ReadExactly(Stream stream, int count)
