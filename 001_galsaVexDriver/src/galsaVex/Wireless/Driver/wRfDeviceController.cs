@@ -212,7 +212,7 @@ namespace galsaVex.Wireless.Driver
 
         public void Stop()
         {
-            PairedDevices.Clear();
+            _Devices.Clear();
             FinalizeModule();
         }
 

@@ -1,0 +1,211 @@
+using DeviceStandIn;
+using galsaVex.Driver.DeleteLogData;
+using galsaVex.Driver.Rf;
+using galsaVex.Driver.RfPairToServiceMode;
+using galsaVex.Driver.RfSetPairSettings;
+using galsaVex.Driver.ResetEnergyCounter;
+using galsaVex.Driver.FirmwareUpdate;
+using galsaVex.Driver.Identify;
+using galsaVex.Driver.Log;
+using galsaVex.Driver.Properties;
+using galsaVex.Driver.RfUnpair;
+using galsaVex.Driver.Status;
+using galsaVex.Enums;
+using galsaVex.PortDriver;
+using galsaVex.Wireless.Driver;
+using galsaVex.Wireless.PortDriver;
+using wDeviceWin.PortDrivers;
+using Xunit;
+
+public class RadioTests
+{
+    const uint Serial = 30000001;
+
+    /// <summary>
+    /// The module stand-in on a loopback port, one RfLogger in reach, and a started controller on
+    /// channel 102 (AMB8626) or 21 (AMB9625), address 1, network 5.
+    /// </summary>
+    sealed class Radio
+    {
+        public readonly AmberModule Module = new AmberModule().OnTcp(0);
+        public readonly RadioLogger Logger;
+        public readonly wRfDeviceController Controller;
+
+        public Radio(bool amb9625 = false)
+        {
+            byte channel = amb9625 ? (byte)21 : (byte)102;
+            Logger = Module.Add(new RadioLogger(Serial, (byte)DeviceType.RfLoggerOneProbeInput, (ushort)FirmwareID.RfLogger, channel));
+            string address = "127.0.0.1:" + Module.Port;
+            AmbBase amb = amb9625 ? new Amb9625(typeof(TCP), address) : new Amb8626(typeof(TCP), address);
+            Controller = new wRfDeviceController(amb, channel, 1, 5);
+            Assert.True(Controller.Start());
+        }
+
+        /// <summary>
+        /// The logger as paired before, at address 7.
+        /// </summary>
+        public wRfDevice PairedDevice()
+        {
+            Logger.Paired(5, 7);
+            Controller.AddSerialAsPairedDevice(Serial);
+            return Controller.PairedDevices[Serial];
+        }
+
+        /// <summary>
+        /// Queues the command and wakes the logger with a sync request, as at its next interval.
+        /// </summary>
+        public wRfDevice.CommandStatus AtWakeUp(Func<Action<wRfDevice.CommandStatus, object>, wRfDevice.CommandStatus> begin)
+        {
+            var done = new TaskCompletionSource<wRfDevice.CommandStatus>();
+            Assert.Equal(wRfDevice.CommandStatus.Enqueued, begin((s, o) => done.TrySetResult(s)));
+            Logger.SendSyncRequest();
+            Assert.True(done.Task.Wait(5000));
+            return done.Task.Result;
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void StartRestartStop(bool amb9625)
+    {
+        var radio = new Radio(amb9625);
+        Assert.True(radio.Controller.Running);
+        Assert.Equal((amb9625 ? 21 : 102, 5, 1), (radio.Module.Channel, radio.Module.NetId, radio.Module.Address));
+        Assert.Equal(1, radio.Module.Resets);
+        radio.Controller.RestartWithOtherConfig(2, (byte)(amb9625 ? 22 : 104), 6);
+        Assert.Equal((amb9625 ? 22 : 104, 6, 2), (radio.Module.Channel, radio.Module.NetId, radio.Module.Address));
+        Assert.True(radio.Controller.Running);
+        radio.Controller.Stop();
+        Assert.False(radio.Controller.Running);
+    }
+
+    [Fact]
+    public void PairALogger()
+    {
+        var radio = new Radio();
+        radio.Controller.IsResponsingInitRequests = true;
+        radio.Controller.ResponseInitAddress = 9;
+        radio.Controller.ResponseInitInterval = 300;
+        var paired = new TaskCompletionSource<uint>();
+        radio.Controller.DevicePaired += (s, serial) => paired.TrySetResult(serial);
+        radio.Logger.SendInitRequest((byte)MeasurePointType.Humi, (byte)MeasurePointType.Temp);
+        Assert.True(paired.Task.Wait(5000));
+        Assert.Equal(Serial, paired.Task.Result);
+        Assert.True(radio.Logger.InitAcknowledged);
+        Assert.Equal((5, 9, 300), (radio.Logger.NetId, radio.Logger.Address, radio.Logger.Interval));
+        Assert.Contains(Serial, radio.Controller.PairedDevices.Keys);
+
+        radio.Controller.ChangePairedDeviceSerial(Serial, 30000002);
+        radio.Controller.AddSerialAsPairedDevice(30000003);
+        Assert.Equal(new uint[] { 30000002, 30000003 }, radio.Controller.PairedDevices.Keys.OrderBy(k => k));
+        Assert.Equal(30000002u, radio.Controller.PairedDevices[30000002].Serial);
+        radio.Controller.RemoveSerialFromPairedDevices(30000003);
+        Assert.Single(radio.Controller.PairedDevices);
+        radio.Controller.Stop();
+        Assert.Empty(radio.Controller.PairedDevices);
+    }
+
+    [Fact]
+    public void LiveValuesAndTimeSync()
+    {
+        var radio = new Radio();
+        var device = radio.PairedDevice();
+        var updated = new TaskCompletionSource<bool>();
+        device.MeasurementUpdated += (s, e) => updated.TrySetResult(true);
+        var time = new DateTime(2026, 6, 1, 12, 0, 0, DateTimeKind.Utc);
+        radio.Logger.Rssi = -71;
+        radio.Logger.SendMeasurement(time, ((byte)MeasurePointType.Humi, 48.5f), ((byte)MeasurePointType.Temp, 23.25f));
+        Assert.True(updated.Task.Wait(5000));
+        Assert.Equal(48.5f, device.Measure.ValueByType(MeasurePointType.Humi).Value);
+        Assert.Equal(23.25f, device.Measure.ValueByType(MeasurePointType.Temp).Value);
+        Assert.Equal(((sbyte)-71, (byte)7), (device.Rssi, device.Address));
+        var until = DateTime.UtcNow.AddSeconds(5);
+        while (radio.Logger.LastSync == null && DateTime.UtcNow < until) Thread.Sleep(10);
+        Assert.InRange(radio.Logger.LastSync.Value, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+    }
+
+    static byte[] Seconds(DateTime t) => BitConverter.GetBytes((uint)(t - DateTime.UnixEpoch).TotalSeconds);
+
+    [Fact]
+    public void QueuedReadsAndWritesAtWakeUp()
+    {
+        var radio = new Radio();
+        var device = radio.PairedDevice();
+        var t0 = new DateTime(2026, 2, 1, 0, 0, 0, DateTimeKind.Utc);
+        radio.Logger.Answers[0x2F] = new byte[] { (byte)DeviceType.RfLoggerOneProbeInput, 1, 0, 6, 0, 0x12, 0x03, 1, 0, 60, 0 }
+            .Concat(Seconds(t0)).Concat(Seconds(t0)).Concat(Seconds(t0)).Concat(new byte[8]).ToArray();
+        radio.Logger.Answers[0x0D] = new byte[] { 6, 0, 1, 0, 0, 0, 0x60, 0x09, 0x12, 0x03, 200, 0, 3, 0, 1 }.Concat(Seconds(t0)).ToArray();
+        radio.Logger.LogPages.Add(new byte[] { 0, 0, 0, 0 }.Concat(BitConverter.GetBytes((ushort)60)).Concat(new byte[] { 1, 2 })
+            .Concat(BitConverter.GetBytes(45f)).Concat(BitConverter.GetBytes(21f)).Concat(Enumerable.Repeat((byte)0xFF, 224)).ToArray());
+        Seconds(t0).CopyTo(radio.Logger.LogPages[0], 0);
+
+        var identify = new IdentifyData();
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(identify, cb)));
+        Assert.Equal(FirmwareID.RfLogger, identify.FirmwareId);
+        device.SetIdentify(identify);
+        var status = Assert.IsType<StatusData_RfLogger>(device.CreateSpecific<StatusData>());
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(status, cb)));
+        Assert.Equal((0x0312, t0), (status.FirmwareVersion, status.DeviceTime));
+        var props = Assert.IsType<PropertiesData2_RfLogger>(device.CreateSpecific<PropertiesData>());
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(props, cb)));
+        Assert.Equal(2400, props.BatteryCapacity);
+        props.BatteryCapacity = 1800;
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(props, cb)));
+        var back = new PropertiesData2_RfLogger();
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(back, cb)));
+        Assert.Equal((1800, 0x0312), (back.BatteryCapacity, back.FirmwareVersion));
+        var log = Assert.IsType<LogData_RfLogger>(device.CreateSpecific<LogData>());
+        log.From = t0;
+        log.To = t0.AddDays(1);
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(log, cb)));
+        Assert.Equal(new[] { 45f, 21f }, new[] { log.Data[0].MeasureValues[MeasurePointType.Humi][0], log.Data[0].MeasureValues[MeasurePointType.Temp][0] });
+
+        object[] writes = { new SetRfSettings { Channel = 104, Intervall = 120 }, new RfSetPairSettingsData_RfLogger(), new RfPairToServiceModeData_RfLogger(),
+            new ResetEnergyCounterData_RfMiniLogger(), new DeleteLogDataData_RfLogger(), new galsaVex.Driver.CalibrationMode.CalibrationModeData { Enable = true } };
+        foreach (object write in writes)
+            Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(write, cb)));
+        Assert.Equal(new byte[] { 0x09, 0x34, 0x30, 0x36, 0x33, 0x17 }, radio.Logger.Commands.Skip(6).Select(c => c.Command));
+        Assert.Equal(new byte[] { 1 }, radio.Logger.Commands.Last().Data);
+        Assert.Empty(radio.Logger.LogPages);
+
+        var raw = new TaskCompletionSource<byte[]>();
+        Assert.Equal(wRfDevice.CommandStatus.Enqueued, device.BeginCommand(0x00, new byte[0], (s, answer) => raw.TrySetResult(answer)));
+        radio.Logger.SendSyncRequest();
+        Assert.True(raw.Task.Wait(5000));
+        Assert.Equal(radio.Logger.Answers[0x00], raw.Task.Result);
+        Assert.Equal(wRfDevice.CommandStatus.CommandUnkown, device.BeginReadObject(new StatusData_LanLogger(), (s, o) => { }));
+    }
+
+    [Fact]
+    public void UnpairALogger()
+    {
+        var radio = new Radio();
+        var device = radio.PairedDevice();
+        var unpaired = new TaskCompletionSource<uint>();
+        radio.Controller.DeviceUnPaired += (s, serial) => unpaired.TrySetResult(serial);
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(new RfUnpairData(), cb)));
+        Assert.True(unpaired.Task.Wait(5000));
+        Assert.Equal(Serial, unpaired.Task.Result);
+        Assert.Empty(radio.Controller.PairedDevices);
+        Assert.Equal((0xFF, 0), (radio.Logger.NetId, radio.Logger.Address));
+    }
+
+    [Fact]
+    public void RadioFirmwareUpdate()
+    {
+        var radio = new Radio();
+        var device = radio.PairedDevice();
+        byte[] image = Enumerable.Range(0, 1000).Select(i => (byte)(i % 7 == 0 ? 0xFF : i)).Concat(Enumerable.Repeat((byte)0xFF, 500)).Concat(new byte[] { 1, 2, 3 }).ToArray();
+        byte[] withType = image.Concat(BitConverter.GetBytes((ushort)FirmwareID.RfLogger)).Concat(BitConverter.GetBytes(unchecked((ushort)~(ushort)FirmwareID.RfLogger))).ToArray();
+        Assert.False(radio.Controller.AddFirmware(FirmwareID.RfLogger, withType.Concat(new byte[] { 0, 0 }).ToArray()));
+        Assert.True(radio.Controller.AddFirmware(FirmwareID.RfLogger, withType.Concat(BitConverter.GetBytes(CRC16.CalcCRC16(withType))).ToArray()));
+        var done = new TaskCompletionSource<bool>();
+        radio.Controller.FirmwareUpdateDone += (s, e) => done.TrySetResult(true);
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(new FirmwareUpdateData_RfLogger_Init(), cb)));
+        Assert.True(done.Task.Wait(10000));
+        var until = DateTime.UtcNow.AddSeconds(5);
+        while (radio.Logger.FirmwareImage == null && DateTime.UtcNow < until) Thread.Sleep(10);
+        Assert.Equal(image, radio.Logger.FirmwareImage);
+    }
+}
