@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using DeviceStandIn;
 using galsaVex.Driver;
 using galsaVex.Driver.Properties;
@@ -53,32 +52,6 @@ public class PortDriverTests
         IdentifyAndWriteSetting(typeof(UDP), "127.0.0.1:" + udp.Port);
     }
 
-    /// <summary>
-    /// A pseudo-terminal pair made by socat: the driver opens one end, the stand-in the other.
-    /// </summary>
-    sealed class PtyPair : IDisposable
-    {
-        readonly Process _Socat;
-        public string Driver { get; }
-        public string StandIn { get; }
-
-        public PtyPair()
-        {
-            string dir = Directory.CreateTempSubdirectory("galsaVex").FullName;
-            Driver = Path.Combine(dir, "ttyDriver");
-            StandIn = Path.Combine(dir, "ttyStandIn");
-            _Socat = Process.Start("socat", $"pty,raw,echo=0,link={Driver} pty,raw,echo=0,link={StandIn}");
-            var until = DateTime.UtcNow.AddSeconds(10);
-            while (!(File.Exists(Driver) && File.Exists(StandIn)) && DateTime.UtcNow < until)
-                Thread.Sleep(20);
-        }
-
-        public void Dispose()
-        {
-            _Socat.Kill();
-        }
-    }
-
     [Theory]
     [InlineData(typeof(RS232))]
     [InlineData(typeof(RS232_AutoClose))]
@@ -128,5 +101,26 @@ public class PortDriverTests
         Assert.Equal(PellaRa.Status.NO_ERROR, device.ReadAsync(back, CancellationToken.None).Result);
         Assert.Equal(33.3f, back.HumiSimulationValue);
         Assert.Equal(PellaRa.Status.CouldNotConnect, new wBaseDeviceAsync(typeof(TCPAsync), "127.0.0.1:1").ReadIdentifyAsync(CancellationToken.None).Result);
+    }
+
+    [Fact]
+    public void RadioModuleOverSerialPort()
+    {
+        using var pty = new PtyPair();
+        using var module = new AmberModule().OnSerial(pty.StandIn);
+        var controller = new galsaVex.Wireless.Driver.wRfDeviceController(new galsaVex.Wireless.PortDriver.Amb8626(typeof(RS232), pty.Driver), 106, 3, 8);
+        Assert.True(controller.Start());
+        Assert.Equal((106, 8, 3), (module.Channel, module.NetId, module.Address));
+        controller.Stop();
+    }
+
+    [Fact]
+    public void XbeeModuleOnCom10()
+    {
+        using var pty = new PtyPair(Path.Combine(Directory.GetCurrentDirectory(), "COM10"));
+        using var xbee = new XbeeModule(pty.StandIn);
+        galsaVex.Wireless.PortDriver.Xbee802154.Test(typeof(RS232));
+        byte[] sent = Assert.Single(xbee.Received);
+        Assert.Equal(new byte[] { 0x01, 1, 0, 0, 0 }.Concat("Hallo"u8.ToArray()), sent);
     }
 }

@@ -13,6 +13,7 @@ using galsaVex.Driver.Status;
 using galsaVex.Enums;
 using galsaVex.PortDriver;
 using galsaVex.Wireless.Driver;
+using galsaVex.Wireless.DriverSimple;
 using galsaVex.Wireless.PortDriver;
 using wDeviceWin.PortDrivers;
 using Xunit;
@@ -207,5 +208,74 @@ public class RadioTests
         var until = DateTime.UtcNow.AddSeconds(5);
         while (radio.Logger.FirmwareImage == null && DateTime.UtcNow < until) Thread.Sleep(10);
         Assert.Equal(image, radio.Logger.FirmwareImage);
+    }
+
+    [Fact]
+    public void SimpleController()
+    {
+        var module = new AmberModule().OnTcp(0);
+        var logger = module.Add(new RadioLogger(Serial, (byte)DeviceType.RfLoggerOneProbeInput, (ushort)FirmwareID.RfLogger, 104));
+        var controller = new SimplewRfController(typeof(TCP), "127.0.0.1:" + module.Port, Amb8626Channel.Channel2, 1, 5);
+        Assert.True(controller.Start());
+        controller.SetSyncTimeSource(DateTime.UtcNow);
+        var results = new List<object>();
+        var done = new TaskCompletionSource<bool>();
+        // the application answers each telegram in the read loop, as the device listens right after
+        controller.SyncRxEvent += (s, rx) =>
+        {
+            if (rx.Data[0] == (byte)RfCommand.InitRequest)
+            {
+                controller.SendInitRequestAck(Serial);
+                results.Add(controller.TranceiveDeviceInitData(Serial, 9, 60, 0, 20));
+            }
+            else if (rx.Data[0] == (byte)RfCommand.SyncRequest)
+            {
+                var withSync = new SimplePendingCommand { Command = 0x00 };
+                results.Add(controller.TranceiveRFCommandWithSync(rx.SourceAddress, withSync));
+                var withoutSync = new SimplePendingCommand { Command = 0x00 };
+                results.Add(controller.TranceiveRFCommandWithoutSync(rx.SourceAddress, withoutSync));
+                results.Add(withSync.AnswerData.SequenceEqual(logger.Answers[0x00]) && withoutSync.AnswerData.SequenceEqual(logger.Answers[0x00]));
+                controller.SendSync(rx.SourceAddress);
+                done.TrySetResult(true);
+            }
+        };
+        logger.SendInitRequest((byte)MeasurePointType.Temp);
+        var until = DateTime.UtcNow.AddSeconds(5);
+        while (logger.Address == 0 && DateTime.UtcNow < until) Thread.Sleep(10);
+        Assert.True(logger.InitAcknowledged);
+        Assert.Equal((9, 5, 60), (logger.Address, logger.NetId, logger.Interval));
+        logger.SendSyncRequest();
+        Assert.True(done.Task.Wait(5000));
+        Assert.Equal(new object[] { true, SimplewRfController.CommandStatus.OK, SimplewRfController.CommandStatus.OK, true }, results);
+        Assert.Equal(2, logger.Commands.Count);
+        controller.Stop();
+        Assert.False(controller.Running);
+    }
+
+    [Fact]
+    public void AsyncControllerOverTcpAsync()
+    {
+        var module = new AmberModule().OnTcp(0);
+        var logger = module.Add(new RadioLogger(Serial, (byte)DeviceType.RfLoggerOneProbeInput, (ushort)FirmwareID.RfLogger, 102));
+        var controller = new wRfDeviceControllerAsync(new Amb8626Async(typeof(TCPAsync), "127.0.0.1:" + module.Port), 102, 1, 5);
+        Assert.True(controller.Start(CancellationToken.None).Result);
+        Assert.Equal((102, 5, 1), (module.Channel, module.NetId, module.Address));
+        controller.IsResponsingInitRequests = true;
+        controller.ResponseInitAddress = 7;
+        var paired = new TaskCompletionSource<uint>();
+        controller.DevicePaired += (s, serial) => paired.TrySetResult(serial);
+        logger.SendInitRequest((byte)MeasurePointType.Temp);
+        Assert.True(paired.Task.Wait(5000));
+        Assert.Equal((7, 5), (logger.Address, logger.NetId));
+
+        var identify = new IdentifyData();
+        var read = new TaskCompletionSource<wRfDevice.CommandStatus>();
+        controller.PairedDevices[Serial].BeginReadObject(identify, (s, o) => read.TrySetResult(s));
+        logger.SendSyncRequest();
+        Assert.True(read.Task.Wait(5000));
+        Assert.Equal(wRfDevice.CommandStatus.RxComplete, read.Task.Result);
+        Assert.Equal(FirmwareID.RfLogger, identify.FirmwareId);
+        controller.Stop(CancellationToken.None).Wait();
+        Assert.False(controller.Running);
     }
 }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using DeviceStandIn;
 using galsaVex.Driver;
 using wDeviceWin.PortDrivers;
@@ -33,5 +34,35 @@ static class StandIn
         var device = Device(profile, out instrument);
         Xunit.Assert.Equal(galsaVex.PortDriver.PellaRa.Status.NO_ERROR, device.ReadIdentify());
         return device;
+    }
+}
+
+/// <summary>
+/// A pseudo-terminal pair made by socat: the driver opens one end, the stand-in the other.
+/// </summary>
+sealed class PtyPair : IDisposable
+{
+    readonly Process _Socat;
+    public string Driver { get; }
+    public string StandIn { get; }
+
+    /// <summary>
+    /// driverLink names the driver's end; by default both ends are links in a new temporary folder.
+    /// </summary>
+    public PtyPair(string driverLink = null)
+    {
+        string dir = Directory.CreateTempSubdirectory("galsaVex").FullName;
+        Driver = driverLink ?? Path.Combine(dir, "ttyDriver");
+        StandIn = Path.Combine(dir, "ttyStandIn");
+        _Socat = Process.Start("socat", $"pty,raw,echo=0,link={Driver} pty,raw,echo=0,link={StandIn}");
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (!(File.Exists(Driver) && File.Exists(StandIn)) && DateTime.UtcNow < until)
+            Thread.Sleep(20);
+    }
+
+    public void Dispose()
+    {
+        _Socat.Kill();
+        _Socat.WaitForExit();
     }
 }

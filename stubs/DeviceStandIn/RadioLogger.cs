@@ -14,6 +14,10 @@ public class RadioLogger
     const byte UpdateMeasurement = 0x80, InitRequest = 0x81, SyncRequest = 0x84, FirmwareAnswer = 169;
     const int PartSize = 100;
     const byte FirmwarePartLength = 120;
+    /// <summary>
+    /// Sync times are after 2000 (seconds since 1970).
+    /// </summary>
+    const uint SyncTimesFrom = 946684800;
 
     readonly BlockingCollection<byte[]> _FirmwareAnswers = new BlockingCollection<byte[]>();
 
@@ -107,10 +111,12 @@ public class RadioLogger
             _FirmwareAnswers.Add(data);
             return;
         }
-        if (data.Length < 6) return;
-        LastSync = DateTime.UnixEpoch.AddSeconds(BitConverter.ToUInt32(data, 0)).AddMilliseconds(BitConverter.ToUInt16(data, 4));
-        int at = 6;
-        if (data.Length > 11 && data[6] == 0xFF)
+        // a command sent without a sync starts with the command; a sync starts with a time
+        bool synced = data.Length >= 6 && BitConverter.ToUInt32(data, 0) >= SyncTimesFrom;
+        if (synced)
+            LastSync = DateTime.UnixEpoch.AddSeconds(BitConverter.ToUInt32(data, 0)).AddMilliseconds(BitConverter.ToUInt16(data, 4));
+        int at = synced ? 6 : 0;
+        if (synced && data.Length > 11 && data[6] == 0xFF)
         {
             if (BitConverter.ToUInt32(data, 7) != Serial) return;
             at = 11;
