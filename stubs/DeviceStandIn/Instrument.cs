@@ -25,6 +25,7 @@ public class Instrument
         { 0x0A, 0x09 }, // factory data
         { 0x0C, 0x0B }, // measurement definition
         { 0x3A, 0x39 }, // log configuration
+        { 0x67, 0x65 }, // network settings, answered by the discovery scan
     };
 
     /// <summary>
@@ -165,6 +166,12 @@ public class Instrument
                 answer = new[] { ChangePassword(command, System.Text.Encoding.UTF8.GetString(data).TrimEnd('\0')) };
             else if (ReadOfWrite.TryGetValue(command, out byte read) && _Answers.TryGetValue(Key(read), out byte[] old))
             {
+                // network settings go to all devices that hear them; each takes only its own
+                if (command == 0x67 && data.Length == old.Length && !data.Skip(1).Take(4).SequenceEqual(old.Skip(1).Take(4)))
+                {
+                    error = ParameterError;
+                    return null;
+                }
                 // the log configuration's answer goes on with state that the write leaves alone
                 if (data.Length == old.Length || (command == WriteLogConfig && data.Length < old.Length))
                 {
