@@ -40,18 +40,7 @@ public class AmberModule : IDisposable
     /// </summary>
     public AmberModule OnTcp(int port)
     {
-        _Listener = new TcpListener(IPAddress.Loopback, port);
-        _Listener.Start();
-        new Thread(() =>
-        {
-            while (true)
-            {
-                TcpClient client;
-                try { client = _Listener.AcceptTcpClient(); }
-                catch (Exception) { return; }
-                new Thread(() => { using (client) Serve(client.GetStream()); }) { IsBackground = true }.Start();
-            }
-        }) { IsBackground = true }.Start();
+        _Listener = RtuServer.Listen(port, Serve);
         return this;
     }
 

@@ -34,19 +34,29 @@ public class RtuServer : IDisposable
     /// </summary>
     public RtuServer OnTcp(int port)
     {
-        _Listener = new TcpListener(IPAddress.Loopback, port);
-        _Listener.Start();
+        _Listener = Listen(port, Serve);
+        return this;
+    }
+
+    /// <summary>
+    /// Listens on 127.0.0.1 (port 0 takes a free one) and serves each connection on a thread of
+    /// its own, so a busy thread pool never delays an answer.
+    /// </summary>
+    public static TcpListener Listen(int port, Action<Stream> serve)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, port);
+        listener.Start();
         new Thread(() =>
         {
             while (true)
             {
                 TcpClient client;
-                try { client = _Listener.AcceptTcpClient(); }
+                try { client = listener.AcceptTcpClient(); }
                 catch (Exception) { return; }
-                new Thread(() => { using (client) Serve(client.GetStream()); }) { IsBackground = true }.Start();
+                new Thread(() => { using (client) serve(client.GetStream()); }) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
-        return this;
+        return listener;
     }
 
     /// <summary>

@@ -23,50 +23,33 @@ public class TcpServer : IDisposable
     public TcpServer(Instrument instrument, int port)
     {
         _Instrument = instrument;
-        _Listener = new TcpListener(IPAddress.Loopback, port);
-        _Listener.Start();
-        new Thread(AcceptLoop) { IsBackground = true }.Start();
-    }
-
-    /// <summary>
-    /// Each connection gets a thread of its own, so a busy thread pool never delays an answer.
-    /// </summary>
-    void AcceptLoop()
-    {
-        while (true)
+        _Listener = RtuServer.Listen(port, stream =>
         {
-            TcpClient client;
-            try { client = _Listener.AcceptTcpClient(); }
-            catch (Exception) { return; }
             Connections++;
-            new Thread(() => Serve(client)) { IsBackground = true }.Start();
-        }
+            Serve(stream);
+        });
     }
 
     /// <summary>
     /// Serves requests until the client closes the connection.
     /// </summary>
-    void Serve(TcpClient client)
+    void Serve(Stream stream)
     {
-        using (client)
-        using (var stream = client.GetStream())
+        try
         {
-            try
+            while (true)
             {
-                while (true)
-                {
-                    byte[] mbap = ReadExactly(stream, 6);
-                    byte[] pdu = ReadExactly(stream, (mbap[4] << 8) | mbap[5]);
-                    byte[] reply = Answer(_Instrument, mbap.Concat(pdu).ToArray());
-                    stream.Write(reply);
-                    if (_Instrument.Firmware?.BootloaderRequested == true)
-                        _Instrument.Firmware.ServeBootloader(stream);
-                }
+                byte[] mbap = ReadExactly(stream, 6);
+                byte[] pdu = ReadExactly(stream, (mbap[4] << 8) | mbap[5]);
+                byte[] reply = Answer(_Instrument, mbap.Concat(pdu).ToArray());
+                stream.Write(reply);
+                if (_Instrument.Firmware?.BootloaderRequested == true)
+                    _Instrument.Firmware.ServeBootloader(stream);
             }
-            catch (Exception)
-            {
-                // the client closed the connection
-            }
+        }
+        catch (Exception)
+        {
+            // the client closed the connection
         }
     }
 
