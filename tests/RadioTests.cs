@@ -201,6 +201,10 @@ public class RadioTests
         byte[] withType = image.Concat(BitConverter.GetBytes((ushort)FirmwareID.RfLogger)).Concat(BitConverter.GetBytes(unchecked((ushort)~(ushort)FirmwareID.RfLogger))).ToArray();
         Assert.False(radio.Controller.AddFirmware(FirmwareID.RfLogger, withType.Concat(new byte[] { 0, 0 }).ToArray()));
         Assert.True(radio.Controller.AddFirmware(FirmwareID.RfLogger, withType.Concat(BitConverter.GetBytes(CRC16.CalcCRC16(withType))).ToArray()));
+        // the mini logger variants share one image
+        byte[] mini = image.Concat(BitConverter.GetBytes((ushort)FirmwareID.RfMiniLoggerDi)).Concat(BitConverter.GetBytes(unchecked((ushort)~(ushort)FirmwareID.RfMiniLoggerDi))).ToArray();
+        Assert.True(radio.Controller.AddFirmware(FirmwareID.RfMiniLoggerDi, mini.Concat(BitConverter.GetBytes(CRC16.CalcCRC16(mini))).ToArray()));
+        Assert.Equal(new[] { FirmwareID.RfMiniLogger, FirmwareID.RfLogger }, radio.Controller._FirmwareData.Keys.OrderBy(k => k));
         var done = new TaskCompletionSource<bool>();
         radio.Controller.FirmwareUpdateDone += (s, e) => done.TrySetResult(true);
         Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(new FirmwareUpdateData_RfLogger_Init(), cb)));

@@ -164,9 +164,9 @@ namespace galsaVex.Wireless.Driver
 
             // Mini logger FW IDs has to stay together
             if (fwId == FirmwareID.RfMiniLogger ||
-                fwId == FirmwareID.RfMiniLoggerBase ||
-                fwId == FirmwareID.RfMiniLoggerModule ||
-                fwId == FirmwareID.RfMiniLoggerSensor)
+                fwId == FirmwareID.RfMiniLoggerDi ||
+                fwId == FirmwareID.RfMiniLoggerLight ||
+                fwId == FirmwareID.RfMiniLoggerAdc)
             {
                 fwId = FirmwareID.RfMiniLogger;
             }

@@ -175,7 +175,7 @@ namespace galsaVex.Wireless.Driver
                 return false;
             }
 
-            if (fwId == FirmwareID.RfMiniLogger || (fwId >= FirmwareID.RfMiniLogger_2 && fwId <= FirmwareID.RfMiniLogger_3))
+            if (fwId == FirmwareID.RfMiniLogger || (fwId >= FirmwareID.RfMiniLoggerDi && fwId <= FirmwareID.RfMiniLoggerAdc))
             {
                 fwId = FirmwareID.RfMiniLogger;
             }
