@@ -72,6 +72,15 @@ public class NetworkTests
         Assert.Equal(1, digi.Reboots);
         Assert.False(DigiConnectMeReboot.RebootDigi("127.0.0.2"));
     }
+
+    [NetworkFact]
+    public void UnreachableDeviceGivesCouldNotConnect()
+    {
+        byte[] absent = Host.GetAddressBytes();
+        absent[3] = 99;
+        var device = new wBaseDevice(typeof(TCP), new IPAddress(absent) + ":502");
+        Assert.Equal(galsaVex.PortDriver.PellaRa.Status.CouldNotConnect, device.ReadIdentify());
+    }
 }
 
 public class AdbTests

@@ -52,7 +52,7 @@ namespace wDeviceWin.PortDrivers
 			}
 			);
 			conThead.Start();
-			if (!conThead.Join(maxWait + 2500)) conThead.Abort();
+			if (!conThead.Join(maxWait + 2500)) _Socket.Close();
 
 			Thread.Sleep(50);
 			bool x = _Socket.Connected;
