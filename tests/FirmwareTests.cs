@@ -31,8 +31,14 @@ public class FirmwareTests
     }
 
     [Fact]
-    public void LanDeviceRefusesAWrongCrc()
+    public void LanDeviceTakesAShortImageAsErasedFlashAndRefusesAWrongCrc()
     {
+        var lan = StandIn.Identified("lanlogger", out var lanLogger);
+        byte[] flash = Image(3000, 9).Concat(Enumerable.Repeat((byte)0xFF, 1096)).ToArray();
+        var shortImage = new FirmwareUpdateData_LanDevices { FirmwareData = flash.Take(3000).Concat(BitConverter.GetBytes(CRC16.CalcCRC16(flash))).ToArray() };
+        Assert.Equal(PellaRa.Status.NO_ERROR, lan.Write(shortImage));
+        Assert.Equal(flash, lanLogger.Firmware.Image);
+
         var device = StandIn.Identified("lanlogger", out var instrument);
         byte[] image = Image(4096, 1);
         var update = new FirmwareUpdateData_LanDevices { FirmwareData = image.Concat(BitConverter.GetBytes((ushort)~CRC16.CalcCRC16(image))).ToArray() };

@@ -440,9 +440,11 @@ namespace galsaVex.Driver.FirmwareUpdate
                 for (int pi = 0; pi < pkgCount; pi++)
                 {
                     byte[] pkgData = new byte[pkgSize];
-                    // Each package is read at pi * pkgSize with full length, so the firmware must
-                    // cover pkgCount * pkgSize bytes or the copy throws.
-                    Array.Copy(fwData, pi * pkgSize, pkgData, 0, pkgSize);
+                    // Each package is read at pi * pkgSize; where the firmware ends before
+                    // pkgCount * pkgSize bytes, the rest reads as erased flash (0xFF).
+                    Array.Fill(pkgData, (byte)0xFF);
+                    if (pi * pkgSize < fwData.Length)
+                        Array.Copy(fwData, pi * pkgSize, pkgData, 0, Math.Min(pkgSize, fwData.Length - pi * pkgSize));
                     //lies wie viele Packages auf 0xFF
                     int ffCount = 0;
                     if (pkgData.IsAllFF())
