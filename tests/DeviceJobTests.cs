@@ -59,6 +59,15 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(read));
         Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 0xFF, 8 }, read.Data);
         Assert.Equal(PellaRa.Status.ParameterError, device.Read(new EEPROMData_Probe { Address = 1020, Length = 8 }));
+
+        // longer data goes out in chunks of 64 bytes
+        int writes = instrument.Received.Count(r => r.Command == 0x42);
+        string hex = string.Join(" ", Enumerable.Range(0, 70).Select(i => "0x" + i.ToString("X2")));
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(new EEPROMDataByteArray_Probe { Address = 400, HexData = hex }));
+        Assert.Equal(writes + 2, instrument.Received.Count(r => r.Command == 0x42));
+        var block = new EEPROMData_Probe { Address = 400, Length = 70 };
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(block));
+        Assert.Equal(Enumerable.Range(0, 70).Select(i => (byte)i), block.Data);
     }
 
     [Theory]

@@ -238,4 +238,37 @@ public class LogTests
         Assert.Equal((T0.AddMinutes(3), 1u), (supply.Timestamp, supply.Param1));
         Assert.Equal(PellaRa.Status.ParameterError, device.Read(new ReadAuditTrail_Probe { Page = 1 }));
     }
+
+    static byte[] Answer(byte format, byte[] page) => new[] { format }.Concat(page).ToArray();
+
+    static List<float> Values(LogData log, MeasurePointType type) => log.Data.Select(e => e.MeasureValues[type][0]).ToList();
+
+    [Fact]
+    public void RadioLogPageFormats()
+    {
+        var mini = new LogData_RfMiniLogger();
+        mini.DeserializeReadAnswer(Answer(7, Page(26, T0, w => { w.Write((ushort)60); w.Write((ushort)35267); w.Write((ushort)0xFFFE); w.Write((ushort)30767); })));
+        Assert.Equal(new[] { 25f, float.NaN, -20f }, Values(mini, MeasurePointType.Temp));
+        Assert.Equal(T0.AddMinutes(2), mini.Data[2].Timestamp);
+
+        var di = new LogData_RfMiniLoggerDi();
+        uint since2010 = (uint)(T0 - LogDataParser.FORMAT4_STARTDATE).TotalSeconds;
+        di.DeserializeReadAnswer(Answer(4, BitConverter.GetBytes(since2010 | 0x80000000).Concat(BitConverter.GetBytes(since2010 + 5)).ToArray()));
+        Assert.Equal(new[] { T0, T0.AddSeconds(5) }, di.Data.Select(e => e.Timestamp));
+        Assert.Equal(new[] { 1f, 0f }, Values(di, MeasurePointType.LogicInput));
+
+        var adc = new LogData_RfMiniLoggerAdc();
+        adc.DeserializeReadAnswer(Answer(10, Page(56, T0, w => { w.Write((ushort)60); w.Write(0f); w.Write(10f); w.Write((ushort)0); w.Write((ushort)65533); })));
+        Assert.Equal(new[] { 0f, 10f }, Values(adc, MeasurePointType.Adc));
+
+        var ht = new LogData_RfMiniLoggerIxdalinHT();
+        ht.DeserializeReadAnswer(Answer(11, Page(54, T0, w => { w.Write((ushort)60); w.Write((ushort)(32767 + 4550)); w.Write((ushort)(32767 + 2125)); })));
+        Assert.Equal((45.5f, 21.25f), (ht.Data[0].MeasureValues[MeasurePointType.Humi][0], ht.Data[0].MeasureValues[MeasurePointType.Temp][0]));
+
+        var light = new LogData_RfMiniLoggerLight();
+        light.DeserializeReadAnswer(Answer(9, Page(26, T0, w => { w.Write((ushort)60); w.Write((ushort)4550); })));
+        Assert.Equal(new[] { 45.5f }, Values(light, MeasurePointType.Humi));
+        light.DeserializeReadAnswer(Answer(12, Page(26, T0, w => { w.Write((ushort)60); w.Write((ushort)455); })));
+        Assert.Equal(new[] { 45.5f }, Values(light, MeasurePointType.Humi));
+    }
 }
