@@ -281,5 +281,6 @@ public class RadioTests
         Assert.Equal(FirmwareID.RfLogger, identify.FirmwareId);
         controller.Stop(CancellationToken.None).Wait();
         Assert.False(controller.Running);
+        Assert.Empty(controller.PairedDevices);
     }
 }

@@ -226,7 +226,7 @@ namespace galsaVex.Wireless.Driver
 
         public async Task Stop(CancellationToken cancellationToken)
         {
-            this.PairedDevices.Clear();
+            this._Devices.Clear();
 
             await FinalizeModule(cancellationToken);
         }
