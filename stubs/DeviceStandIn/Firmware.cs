@@ -1,8 +1,6 @@
 // The instrument stand-in's side of a firmware update, written from the driver's update classes:
 // it takes the parts as each family sends them, acknowledges them as the classes expect, refuses
 // what they check for, and keeps the image it ends up with.
-using System.IO.Compression;
-
 namespace DeviceStandIn;
 
 public class Firmware
@@ -24,6 +22,7 @@ public class Firmware
     readonly int _PartLength, _PartCount;
     List<byte> _Received;
     int _Expected;
+    int _PartsSeen;
     bool _Updating;
     byte[] _Flash;
 
@@ -105,7 +104,7 @@ public class Firmware
                 }
                 return Answer(next);
             case Style.Sag when _Received != null && data.Length == 1 && data[0] == 3:
-                return Finish(_PartsSeen == _Expected, Inflate(_Received.ToArray()));
+                return Finish(_PartsSeen == _Expected, Gateway.Inflate(_Received.ToArray()));
 
             case Style.ServiceClip when command == ServiceInit:
                 _Received = new List<byte>();
@@ -123,8 +122,6 @@ public class Firmware
         }
         return null;
     }
-
-    int _PartsSeen;
 
     byte[] Finish(bool ok, IEnumerable<byte> image)
     {
@@ -178,14 +175,13 @@ public class Firmware
     public void ServeBootloader(Stream stream)
     {
         BootloaderRequested = false;
-        byte[] Read(int count) { var b = new byte[count]; stream.ReadExactly(b, 0, count); return b; }
         void Reply(bool ok) => stream.WriteByte(ok ? Ack : Nack);
         static bool Xor(byte[] frame) => frame.Aggregate((byte)0, (x, b) => (byte)(x ^ b)) == 0;
-        if (Read(1)[0] != 0x7F) return;
+        if (RtuServer.ReadExactly(stream, 1)[0] != 0x7F) return;
         Reply(true);
         while (true)
         {
-            byte[] cmd = Read(2);
+            byte[] cmd = RtuServer.ReadExactly(stream, 2);
             bool known = cmd[0] is 0x44 or 0x31 or 0x21 && (byte)~cmd[0] == cmd[1];
             Reply(known);
             if (!known) continue;
@@ -193,9 +189,9 @@ public class Firmware
             {
                 case 0x44:
                 {
-                    byte[] head = Read(2);
+                    byte[] head = RtuServer.ReadExactly(stream, 2);
                     int count = ((head[0] << 8) | head[1]) + 1;
-                    byte[] rest = Read(2 * count + 1);
+                    byte[] rest = RtuServer.ReadExactly(stream, 2 * count + 1);
                     var pages = Enumerable.Range(0, count).Select(i => (rest[2 * i] << 8) | rest[2 * i + 1]).ToList();
                     bool ok = Xor(head.Concat(rest).ToArray()) && pages.All(p => p < _PartCount);
                     if (ok) pages.ForEach(p => Array.Fill(Flash, (byte)0xFF, p * _PartLength, _PartLength));
@@ -204,13 +200,13 @@ public class Firmware
                 }
                 case 0x31:
                 {
-                    byte[] addr = Read(5);
+                    byte[] addr = RtuServer.ReadExactly(stream, 5);
                     uint target = (uint)((addr[0] << 24) | (addr[1] << 16) | (addr[2] << 8) | addr[3]) - FlashStart;
                     bool ok = Xor(addr) && target < Flash.Length;
                     Reply(ok);
                     if (!ok) break;
-                    byte[] n = Read(1);
-                    byte[] block = Read(n[0] + 2);
+                    byte[] n = RtuServer.ReadExactly(stream, 1);
+                    byte[] block = RtuServer.ReadExactly(stream, n[0] + 2);
                     int length = n[0] + 1;
                     ok = Xor(n.Concat(block).ToArray()) && target + length <= Flash.Length && Flash.Skip((int)target).Take(length).All(b => b == 0xFF);
                     if (ok) Array.Copy(block, 0, Flash, target, length);
@@ -219,7 +215,7 @@ public class Firmware
                 }
                 case 0x21:
                 {
-                    bool ok = Xor(Read(5));
+                    bool ok = Xor(RtuServer.ReadExactly(stream, 5));
                     if (ok) Image = Flash.ToArray();
                     Reply(ok);
                     if (ok) return;
@@ -227,14 +223,6 @@ public class Firmware
                 }
             }
         }
-    }
-
-    static byte[] Inflate(byte[] data)
-    {
-        var result = new MemoryStream();
-        using (var inflate = new DeflateStream(new MemoryStream(data), CompressionMode.Decompress))
-            inflate.CopyTo(result);
-        return result.ToArray();
     }
 
     /// <summary>

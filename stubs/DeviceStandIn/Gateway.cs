@@ -148,7 +148,7 @@ public class Gateway
         return result.ToArray();
     }
 
-    static byte[] Inflate(byte[] data)
+    internal static byte[] Inflate(byte[] data)
     {
         var result = new MemoryStream();
         using (var inflate = new DeflateStream(new MemoryStream(data), CompressionMode.Decompress))

@@ -204,6 +204,18 @@ public class Instrument
     }
 
     /// <summary>
+    /// The answer as a frame carries it: the data with the command echoed, or, for a refused
+    /// request, the exception code with bit 0x80 set in the command.
+    /// </summary>
+    public byte[] Reply(ref byte command, byte[] data)
+    {
+        byte[] answer = Handle(command, data, out byte error);
+        if (answer != null) return answer;
+        command |= 0x80;
+        return new[] { error };
+    }
+
+    /// <summary>
     /// The EEPROM bytes from address on, or null where they run past its end.
     /// </summary>
     ArraySegment<byte>? EepromRegion(int address, int length)

@@ -74,12 +74,7 @@ public class RtuServer : IDisposable
                 if (Instrument.Crc16(frame.Take(frame.Length - 2)) != BitConverter.ToUInt16(frame, frame.Length - 2))
                     continue;
                 byte command = head[4];
-                byte[] answer = _Instrument.Handle(command, rest.Take(rest.Length - 2).ToArray(), out byte error);
-                if (answer == null)
-                {
-                    command |= 0x80;
-                    answer = new[] { error };
-                }
+                byte[] answer = _Instrument.Reply(ref command, rest.Take(rest.Length - 2).ToArray());
                 var reply = new List<byte> { head[0], head[1], (byte)(answer.Length >> 8), (byte)answer.Length, command };
                 reply.AddRange(answer);
                 reply.AddRange(BitConverter.GetBytes(Instrument.Crc16(reply)));
@@ -95,7 +90,7 @@ public class RtuServer : IDisposable
         }
     }
 
-    static byte[] ReadExactly(Stream stream, int count)
+    internal static byte[] ReadExactly(Stream stream, int count)
     {
         byte[] buffer = new byte[count];
         stream.ReadExactly(buffer, 0, count);

@@ -39,8 +39,8 @@ public class TcpServer : IDisposable
         {
             while (true)
             {
-                byte[] mbap = ReadExactly(stream, 6);
-                byte[] pdu = ReadExactly(stream, (mbap[4] << 8) | mbap[5]);
+                byte[] mbap = RtuServer.ReadExactly(stream, 6);
+                byte[] pdu = RtuServer.ReadExactly(stream, (mbap[4] << 8) | mbap[5]);
                 byte[] reply = Answer(_Instrument, mbap.Concat(pdu).ToArray());
                 stream.Write(reply);
                 if (_Instrument.Firmware?.BootloaderRequested == true)
@@ -63,24 +63,12 @@ public class TcpServer : IDisposable
         if (request.Length < 11) return null;
         byte[] data = request.Skip(11).ToArray();
         byte command = request[10];
-        byte[] answer = instrument.Handle(command, data, out byte error);
-        if (answer == null)
-        {
-            command |= 0x80;
-            answer = new[] { error };
-        }
+        byte[] answer = instrument.Reply(ref command, data);
         var reply = new List<byte> { request[0], request[1], 0, 0, (byte)((answer.Length + 5) >> 8), (byte)(answer.Length + 5), request[6], request[7] };
         reply.AddRange(BitConverter.GetBytes((ushort)answer.Length));
         reply.Add(command);
         reply.AddRange(answer);
         return reply.ToArray();
-    }
-
-    static byte[] ReadExactly(Stream stream, int count)
-    {
-        byte[] buffer = new byte[count];
-        stream.ReadExactly(buffer, 0, count);
-        return buffer;
     }
 
     public void Dispose()
