@@ -216,25 +216,42 @@ public class DeviceJobTests
         Assert.Equal(MeasurePointType.Temp, found.Points[1].PointType);
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new AddDeviceData { AddDevice = _SAGData.AddDeviceConfig.FromSearchResult(found, 60) }));
-        var rf = new AddRfDeviceData { Serial = 30000001, Description = "Cold room", RfAddress = 5, Interval = 120, Points = found.Points };
+        var rf = new AddRfDeviceData { Serial = 30000001, Description = "Kühlhaus Süd", RfAddress = 5, Interval = 120, Points = found.Points };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(rf));
         var info = new DeviceInfoData { DeviceIndex = 0 };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
         Assert.Equal((20123456u, "HygroLog AC3011", "12", 60, SAG_SaveDeviceType.ConverterDeviceAC3000, (byte)2),
             (info.Serial, info.Description, info.Host, info.Interval, info.Type, info.MeasurePointCount));
 
-        var change = new ChangeDeviceDescriptionAndIntervalData { ChangeDeviceId = info.Id, DeviceDescription = "Lab", DeviceInterval = 300 };
+        var change = new ChangeDeviceDescriptionAndIntervalData { ChangeDeviceId = info.Id, DeviceDescription = "Kühlraum", DeviceInterval = 300 };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(change));
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
-        Assert.Equal(("Lab", 300), (info.Description, info.Interval));
+        Assert.Equal(("Kühlraum", 300), (info.Description, info.Interval));
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new DeletedDeviceData { DeleteDeviceId = info.Id }));
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
-        Assert.Equal((30000001u, (byte)5, 120), (info.Serial, info.Address, info.Interval));
+        Assert.Equal((30000001u, "Kühlhaus Süd", (byte)5, 120), (info.Serial, info.Description, info.Address, info.Interval));
         Assert.Equal(PellaRa.Status.ParameterError, gateway.Read(new DeviceInfoData { DeviceIndex = 1 }));
         Assert.Equal(PellaRa.Status.ParameterError, gateway.Write(new DeletedDeviceData { DeleteDeviceId = 99 }));
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new EnableRespondPairingData { Enable = true }));
         Assert.True(instrument.Gateway.RespondsToPairing);
+    }
+
+    [Fact]
+    public void GatewaySettingsWithLongText()
+    {
+        var gateway = StandIn.Identified("sag", out _);
+        var settings = Assert.IsType<PropertiesData_SAG>(gateway.CreateSpecific<PropertiesData>());
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(settings));
+        settings.SNMPUser = new string('u', 300);
+        settings.SNMPPassword = "Schlüssel";
+        settings.MySqlServerActive = true;
+        settings.NTPServers = "ntp.example";
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(settings));
+        var back = new PropertiesData_SAG();
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(back));
+        Assert.Equal((new string('u', 255), "Schlüssel", true, "ntp.example", "192.168.1.10"),
+            (back.SNMPUser, back.SNMPPassword, back.MySqlServerActive, back.NTPServers, back.IPAddress.ToString()));
     }
 }

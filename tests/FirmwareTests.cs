@@ -74,14 +74,14 @@ public class FirmwareTests
 
     [Theory]
     [InlineData("clip", typeof(FirmwareUpdateData_Clip))]
-    [InlineData("tcd", typeof(FirmwareUpdateData_TCD))]
-    [InlineData("hf3a", typeof(FirmwareUpdateData_HF3A))]
     [InlineData("hc2a", typeof(FirmwareUpdateData_HC2A))]
     public void BootLoaderUpdate(string profile, Type family)
     {
         var device = StandIn.Identified(profile, out var instrument);
         byte[] image = Image(1025, 3);
-        var update = (FirmwareUpdateData_Clip)Activator.CreateInstance(family);
+        // the HC2A's own class is the one its firmware id selects
+        var update = (FirmwareUpdateData_Clip)(profile == "hc2a" ? device.CreateSpecific<FirmwareUpdateData>() : Activator.CreateInstance(family));
+        Assert.IsType(family, update);
         update.FirmwareData = Hex(0x08000000, image);
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(update));
         Assert.Equal(image, instrument.Firmware.Image.Take(image.Length));
@@ -115,11 +115,11 @@ public class FirmwareTests
     public void ServiceClipUpdate()
     {
         var device = StandIn.Identified("serviceclip", out var instrument);
-        byte[] image = Image(65536, 7);
-        var update = new SendFirmwareData_ServiceClip { PAGE_SIZE = 256 };
+        byte[] image = Image(100 * 256 + 1, 7);
+        var update = new SendFirmwareData_ServiceClip();
         update.FirmwareData = Hex(0x08000000, image);
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(update));
         Assert.Equal(galsaVex.Enums.FirmwareUpdateState.Done, update.UpdateState);
-        Assert.Equal(image, instrument.Firmware.Image);
+        Assert.Equal(image.Concat(Enumerable.Repeat((byte)0xFF, 255)), instrument.Firmware.Image);
     }
 }

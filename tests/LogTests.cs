@@ -185,12 +185,14 @@ public class LogTests
             store.Add(Event(T0.AddMinutes(i), EventType.LowBatt));
         store.Add(Event(T0.AddMinutes(5), EventType.SensorNotConnected, BitConverter.GetBytes(4711)));
         store.Add(Event(T0.AddMinutes(6), EventType.ProbeConnected));
+        store.Add(Event(T0.AddMinutes(7), EventType.EnvironmentTemp, BitConverter.GetBytes(23.5f)));
         store.Add(Event(T0.AddDays(1), EventType.DnsError));
         var log = device.CreateSpecific<EventData2>();
         log.FromTime = T0;
         log.ToTime = T0.AddHours(1);
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(log));
-        Assert.Equal(Enumerable.Range(0, 7).Select(i => T0.AddMinutes(i)), log.DeviceEvents.Select(e => e.Timestamp));
+        Assert.Equal(Enumerable.Range(0, 8).Select(i => T0.AddMinutes(i)), log.DeviceEvents.Select(e => e.Timestamp));
+        Assert.Equal("Temp = 23.5", log.DeviceEvents[7].Parameter);
         Assert.IsType<Event_LowBatt>(log.DeviceEvents[0]);
         var sensor = Assert.IsType<Event_SensorNotConnected>(log.DeviceEvents[5]);
         Assert.Equal((EventType.SensorNotConnected, EventLevel.Error, "Serial = 4711"), (sensor.Type, sensor.Level, sensor.Parameter));
@@ -214,11 +216,37 @@ public class LogTests
             (log.DeviceEvents[5].Timestamp, log.DeviceEvents[5].CommandType, log.DeviceEvents[5].MeasureStatus, log.DeviceEvents[5].Synch, log.DeviceEvents[5].Ping));
     }
 
+    /// <summary>
+    /// A record past the window, in the first answer and followed by bytes whose start read as a
+    /// time would fall inside the window (2025-04-19/20), is skipped whole.
+    /// </summary>
+    [Fact]
+    public void RecordsPastTheWindowAreSkippedWhole()
+    {
+        var device = StandIn.Identified("wifilogger", out var instrument);
+        var events = instrument.Logs.Store(0x15);
+        events.Add(Event(T0, EventType.LowBatt));
+        events.Add(Event(T0.AddMinutes(1), EventType.LowBatt));
+        events.Add(Event(T0.AddDays(1), EventType.IpChanged, 104, 10, 0, 1, 1));
+        var eventLog = new EventData2 { FromTime = T0.AddYears(-1), ToTime = T0.AddHours(1) };
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(eventLog));
+        Assert.Equal(new[] { T0, T0.AddMinutes(1) }, eventLog.DeviceEvents.Select(e => e.Timestamp));
+
+        var adc = StandIn.Identified("lanadc", out var lanAdc);
+        var states = lanAdc.Logs.Store(0x18);
+        states.Add(BitConverter.GetBytes(Seconds(T0)).Concat(new byte[] { (byte)WebCommand.SendMeasurement, 1, 0, 0, 0, 0 }).ToArray());
+        states.Add(BitConverter.GetBytes(Seconds(T0.AddDays(1))).Concat(new byte[] { 0x0D, 5, 4, 0x68, 2, 0 }).ToArray());
+        states.Add(BitConverter.GetBytes(Seconds(T0.AddDays(2))).Concat(new byte[] { 0x0D, 0, 1, 0, 2, 0 }).ToArray());
+        var stateLog = new StateLog { FromTime = T0.AddYears(-1), ToTime = T0.AddHours(1) };
+        Assert.Equal(PellaRa.Status.NO_ERROR, adc.Read(stateLog));
+        Assert.Equal(T0, Assert.Single(stateLog.DeviceEvents).Timestamp);
+    }
+
     [Fact]
     public void AuditTrailByPage()
     {
         var device = StandIn.Identified("hc2a", out var instrument);
-        instrument.Logs.Store(0x47).Add(Page(64, T0, w =>
+        instrument.Logs.Store(0x47).Add(Page(128, T0, w =>
         {
             w.Write((ushort)AuditTrailType.Error_NoProbe);
             w.Write((byte)4);
@@ -227,15 +255,31 @@ public class LogTests
             w.Write((ushort)AuditTrailType.Info_ExtSupply);
             w.Write((byte)1);
             w.Write((byte)1);
-            w.Write(new byte[4]);
+            w.Write(Seconds(T0.AddMinutes(4)));
+            w.Write((ushort)AuditTrailType.Info_Interval);
+            w.Write((byte)2);
+            w.Write((ushort)600);
+            w.Write(Seconds(T0.AddMinutes(5)));
+            w.Write((ushort)AuditTrailType.Info_CalibrationMode);
+            w.Write((byte)1);
+            w.Write((byte)1);
+            foreach (var type in new[] { AuditTrailType.Info_Sync, AuditTrailType.Info_Readout })
+            {
+                w.Write(Seconds(T0.AddMinutes(6)));
+                w.Write((ushort)type);
+                w.Write((byte)8);
+                w.Write(Seconds(T0.AddDays(-1)));
+                w.Write(Seconds(T0));
+            }
         }));
         var page = device.CreateSpecific<ReadAuditTrail_Probe>();
         Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(page));
-        Assert.Equal(3, page.Events.Count);
+        Assert.Equal(6, page.Events.Count);
         var noProbe = Assert.IsType<ErrorNoProbeAuditTrailDataEntry>(page.Events[0]);
         Assert.Equal("Serial number of the attached probe: 61234567", noProbe.FormatParameter);
         var supply = Assert.IsType<InfoExtSupplyAuditTrailDataEntry>(page.Events[1]);
         Assert.Equal((T0.AddMinutes(3), 1u), (supply.Timestamp, supply.Param1));
+        Assert.Equal(new[] { "00:10:00", "True", $"{T0.AddDays(-1)} -> {T0}", $"{T0.AddDays(-1)} .. {T0}" }, page.Events.Skip(2).Select(e => e.FormatParameter));
         Assert.Equal(PellaRa.Status.ParameterError, device.Read(new ReadAuditTrail_Probe { Page = 1 }));
     }
 
@@ -263,7 +307,7 @@ public class LogTests
 
         var ht = new LogData_RfMiniLoggerIxdalinHT();
         ht.DeserializeReadAnswer(Answer(11, Page(54, T0, w => { w.Write((ushort)60); w.Write((ushort)(32767 + 4550)); w.Write((ushort)(32767 + 2125)); })));
-        Assert.Equal((45.5f, 21.25f), (ht.Data[0].MeasureValues[MeasurePointType.Humi][0], ht.Data[0].MeasureValues[MeasurePointType.Temp][0]));
+        Assert.Equal((45.5f, 21.25f), (ht.Data[0].MeasureValues[MeasurePointType.HumidAbs][0], ht.Data[0].MeasureValues[MeasurePointType.Temp][0]));
 
         var light = new LogData_RfMiniLoggerLight();
         light.DeserializeReadAnswer(Answer(9, Page(26, T0, w => { w.Write((ushort)60); w.Write((ushort)4550); })));

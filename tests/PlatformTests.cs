@@ -1,6 +1,9 @@
+using galsaVex.Driver.Factory;
+using galsaVex.Driver.Properties;
 using galsaVex.Driver.SAG;
 using galsaVex.Model;
 using galsaVex.PlattformImplementations;
+using galsaVex.PortDriver;
 using Xunit;
 
 public class CalculationTests
@@ -43,6 +46,14 @@ public class PlatformTests
         var back = xml.XMLDeSerialize<List<_SAGData.SearchResult>>(compress, data);
         Assert.Equal(4711u, back[0].Serial);
         Assert.Equal(galsaVex.Enums.MeasurePointType.Humi, back[0].Points[0].PointType);
+
+        var logger = StandIn.Identified("lanlogger", out _);
+        var settings = Assert.IsType<PropertiesData_LanLogger>(logger.CreateSpecific<PropertiesData>());
+        var factory = Assert.IsType<FactoryData_LanLogger>(logger.CreateSpecific<FactoryData>());
+        Assert.Equal((PellaRa.Status.NO_ERROR, PellaRa.Status.NO_ERROR), (logger.Read(settings), logger.Read(factory)));
+        var settingsBack = xml.XMLDeSerialize<PropertiesData_LanLogger>(compress, xml.XMLSerialize(compress, settings));
+        var factoryBack = xml.XMLDeSerialize<FactoryData_LanLogger>(compress, xml.XMLSerialize(compress, factory));
+        Assert.Equal(("192.0.2.20", "255.255.255.0", "0050C2123456"), (settingsBack.IPAddress.ToString(), settingsBack.Subnet.ToString(), factoryBack.MAC.ToString()));
     }
 
     [Fact]
@@ -52,6 +63,8 @@ public class PlatformTests
         var clone = OSImpl.XMLSerialization.XMLCloneObject(src);
         Assert.NotSame(src[0], clone[0]);
         Assert.Equal("Room 1", clone[0].Description);
+        var settings = new PropertiesData_WifiLogger { IPAddress = new IPAddress(new byte[] { 192, 0, 2, 30 }) };
+        Assert.Equal(settings.IPAddress, OSImpl.XMLSerialization.XMLCloneObject(settings).IPAddress);
         Assert.Null(OSImpl.XMLSerialization.XMLCloneObject<List<_SAGData.SearchResult>>(null));
     }
 

@@ -749,6 +749,7 @@ namespace galsaVex {
             CalcedDewPoint = 0x64,
             Frostpoint = 0x65,
             Wetbulb = 0x66,
+            HumidAbs = 0x67,
             Difference = 0xC8,
             Ratio = 0xC9,
             Unused = 0xFF,

@@ -265,6 +265,16 @@ public static class StreamExtensions
     stream.Write(textbytes, 0, textbytes.Length);
   }
 
+  /// <summary>
+  /// A length byte counting the UTF-8 bytes, then those bytes; text past 255 bytes is cut.
+  /// </summary>
+  public static void WriteWithLengthByte(this Stream stream, string value)
+  {
+    var length = Math.Min(Encoding.UTF8.GetByteCount(value ?? string.Empty), 255);
+    stream.WriteByte((byte)length);
+    stream.Write(value, length);
+  }
+
   public static void Write(this Stream stream, short[] value, int byteArrayLength)
   {
     var rawbytes = new byte[byteArrayLength];

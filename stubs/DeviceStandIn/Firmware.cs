@@ -111,11 +111,13 @@ public class Firmware
                 // echoed firmware id, state 0 (ready), package size and count
                 return new byte[] { data.FirstOrDefault(), 0 }.Concat(BitConverter.GetBytes((ushort)_PartLength)).Concat(BitConverter.GetBytes((ushort)_PartCount)).ToArray();
             case Style.ServiceClip when command == ServiceData && _Received != null && data.Length == 4 + _PartLength:
-                if (BitConverter.ToUInt16(data, 2) != _Received.Count / _PartLength) return null;
+                // block count (up to the flash's), then this block's index
+                _Expected = BitConverter.ToUInt16(data, 0);
+                if (_Expected > _PartCount || BitConverter.ToUInt16(data, 2) != _Received.Count / _PartLength) return null;
                 _Received.AddRange(data.Skip(4));
                 return new byte[0];
             case Style.ServiceClip when command == ServiceEnd && _Received != null && data.Length == 4:
-                bool done = _Received.Count == _PartLength * _PartCount && Crc32(_Received) == BitConverter.ToUInt32(data, 0);
+                bool done = _Received.Count == _PartLength * _Expected && Crc32(_Received) == BitConverter.ToUInt32(data, 0);
                 if (done) Image = _Received.ToArray();
                 // state Done (5) or CrcError (6) at byte 1
                 return new byte[] { 0, (byte)(done ? 5 : 6) };

@@ -172,10 +172,11 @@ public class Instrument
                     error = ParameterError;
                     return null;
                 }
-                // the log configuration's answer goes on with state that the write leaves alone
-                if (data.Length == old.Length || (command == WriteLogConfig && data.Length < old.Length))
+                // the log configuration's answer goes on with state that the write leaves alone;
+                // the gateway's settings hold texts of any length
+                if (data.Length == old.Length || (command == WriteLogConfig && data.Length < old.Length) || (command == 0x04 && Gateway != null))
                 {
-                    _Answers[Key(read)] = data.Concat(old.Skip(data.Length)).ToArray();
+                    _Answers[Key(read)] = Gateway != null ? data : data.Concat(old.Skip(data.Length)).ToArray();
                     answer = new byte[0];
                 }
             }

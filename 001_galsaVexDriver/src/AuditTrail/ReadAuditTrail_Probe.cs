@@ -112,12 +112,17 @@ namespace galsaVex.Driver.AuditTrail
                             break;
                         case AuditTrailType.Info_Sync:
                             res = new InfoSyncAuditTrailDataEntry();
+                            res.Param1 = BitConverter.ToUInt32(data, 0);
+                            res.Param2 = BitConverter.ToUInt32(data, 4);
                             break;
                         case AuditTrailType.Info_Interval:
                             res = new InfoIntervalAuditTrailDataEntry();
+                            res.Param1 = BitConverter.ToUInt16(data, 0);
                             break;
                         case AuditTrailType.Info_Readout:
                             res = new InfoLogDataReadAuditTrailDataEntry();
+                            res.Param1 = BitConverter.ToUInt32(data, 0);
+                            res.Param2 = BitConverter.ToUInt32(data, 4);
                             break;
                         case AuditTrailType.Info_ExtSupply:
                             res = new InfoExtSupplyAuditTrailDataEntry();
@@ -125,6 +130,7 @@ namespace galsaVex.Driver.AuditTrail
                             break;
                         case AuditTrailType.Info_CalibrationMode:
                             res = new InfoCalibrationModeAuditTrailDataEntry();
+                            res.Param1 = data[0];
                             break;
                         // Unknown types still produce an entry, with an empty FormatParameter, so
                         // a new firmware event does not stop the parse.

@@ -36,8 +36,7 @@ namespace galsaVex.Driver.AuditTrailData
         public DateTime Timestamp { get; set; }
         public AuditTrailType Type { get; set; }
         /// <summary>
-        /// Param1 and Param2 are set only for some types while parsing; other types leave them at
-        /// 0, so formatters that read them show the zero value.
+        /// Param1 and Param2 are set only for the types whose text is built from them.
         /// </summary>
         public UInt32 Param1 { get; set; }
         public UInt32 Param2 { get; set; }
@@ -139,8 +138,6 @@ namespace galsaVex.Driver.AuditTrailData
         {
             get
             {
-                // Param1 and Param2 are never filled for this type while parsing, so both times
-                // come from 0.
                 var oldTime = DateTimeExtensions.FromUIntBytes(BitConverter.GetBytes(this.Param1));
                 var newTime = DateTimeExtensions.FromUIntBytes(BitConverter.GetBytes(this.Param2));
                 return $"{oldTime.ToString()} -> {newTime.ToString()}";

@@ -92,14 +92,12 @@ public class EventData2 : ISerializeReadParameter, IObjectCustomReader
                 if (timestamp < 0xffffffff)
                 {
                     var time = timestamp.FromUInt();
-                    // Records outside the window have only their timestamp read, so the stream
-                    // stays inside that record and the next read starts mid-record.
+                    // The whole record is read, so one outside the window is skipped.
+                    var type = (Enums.EventType)stream.ReadUShort();
+                    var paraL = stream.ReadBYTE();
+                    var para = stream.ReadByteArray(paraL);
                     if (time >= data.From && time <= data.To)
                     {
-                        var type = (Enums.EventType)stream.ReadUShort();
-                        var paraL = stream.ReadBYTE();
-                        var para = stream.ReadByteArray(paraL);
-
                         var entry = GetEventEntry(type, para);
                         entry.Timestamp = time;
                         DeviceEvents.Add(entry);

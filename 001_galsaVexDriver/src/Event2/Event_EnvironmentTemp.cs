@@ -10,9 +10,7 @@ public class Event_EnvironmentTemp : EventEntryBase
         // Guards the index read below so an empty payload leaves Parameter unset.
         if (para.Length > 0)
         {
-            ParseFloat(para, 0);
-
-            Parameter = "Temp = " + para[0].ToString();
+            Parameter = "Temp = " + ParseFloat(para, 0);
         }
     }
 }

@@ -77,16 +77,15 @@ public class StateLog : ISerializeReadParameter, IObjectCustomReader
                 if (timestamp < 0xffffffff)
                 {
                     var time = timestamp.FromUInt();
-                    // Out-of-window records have only their timestamp consumed, so the reads that
-                    // follow are misaligned.
+                    // The whole record is read, so one outside the window is skipped.
+                    var entry = new StatusEntry();
+                    entry.Timestamp = time;
+                    entry.CommandType = (Enums.WebCommand)stream.ReadBYTE();
+                    entry.MeasureStatus = stream.ReadBYTE();
+                    entry.Synch = stream.ReadShort();
+                    entry.Ping = stream.ReadShort();
                     if (time >= data.From && time <= data.To)
                     {
-                        var entry = new StatusEntry();
-                        entry.Timestamp = time;
-                        entry.CommandType = (Enums.WebCommand)stream.ReadBYTE();
-                        entry.MeasureStatus = stream.ReadBYTE();
-                        entry.Synch = stream.ReadShort();
-                        entry.Ping = stream.ReadShort();
                         DeviceEvents.Add(entry);
                         validEvents++;
                     }

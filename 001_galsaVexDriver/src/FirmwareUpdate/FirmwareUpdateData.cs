@@ -52,7 +52,6 @@ namespace galsaVex.Driver.FirmwareUpdate
     [ModbusWriteCmd(ModBusCommand.FirmwareUpdate)]
     [FirmwareIdIdentify(FirmwareID.HF32A)]
     [FirmwareIdIdentify(FirmwareID.HF3A)]
-    [FirmwareIdIdentify(FirmwareID.HC2A)]
     public class FirmwareUpdateData_HF3A : FirmwareUpdateData_Clip
     {
         public FirmwareUpdateData_HF3A() : base()

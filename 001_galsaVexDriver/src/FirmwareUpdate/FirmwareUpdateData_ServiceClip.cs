@@ -144,7 +144,7 @@ namespace galsaVex.Driver.FirmwareUpdate
                 if (fw_data == null)
                     return  Status.ParameterError;
 
-                // This is the number of blocks in the parsed image, used only for progress.
+                // This is the number of blocks in the parsed image, the number that is sent.
                 // Example: 1280 bytes / 256 gives 5.
                 var max_blockCount = (ushort)Math.Ceiling((double)fw_data.Length / BLOCK_SIZE);
 
@@ -164,11 +164,9 @@ namespace galsaVex.Driver.FirmwareUpdate
                         return  Status.SwException;
 
 
-                    var blockCountArr = BitConverter.GetBytes(this.InitPackagesCount);
-                    // The loop sends InitPackagesCount blocks, not max_blockCount. Array.Copy
-                    // throws when the image is shorter than count × BLOCK_SIZE, and the catch then
-                    // returns SwException.
-                    for (ushort p = 0; p < this.InitPackagesCount; p++)
+                    var blockCountArr = BitConverter.GetBytes(max_blockCount);
+                    // The loop sends the image's blocks; the clip takes up to InitPackagesCount.
+                    for (ushort p = 0; p < max_blockCount; p++)
                     {
                         // Each frame is 4 header bytes plus 256 data bytes: total block count,
                         // then block index, both in platform byte order.
@@ -319,8 +317,8 @@ namespace galsaVex.Driver.FirmwareUpdate
                     if (eofFound)
                     {
                         // The length is rounded up to whole blocks from the last written address.
-                        // Example: end ipos 0x08000301 gives 0x300 / 256 = 3, so 768 bytes.
-                        var len = Convert.ToInt32(Math.Ceiling((double)(ipos - this.APP_START_ADDR - 1) / (double)this.BLOCK_SIZE)) * this.BLOCK_SIZE;
+                        // Example: end ipos 0x08000301 gives 0x301 / 256 rounded up = 4, so 1024 bytes.
+                        var len = Convert.ToInt32(Math.Ceiling((double)(ipos - this.APP_START_ADDR) / (double)this.BLOCK_SIZE)) * this.BLOCK_SIZE;
                         var fw_data = new byte[len];
                         Array.Copy(fw_array, 0, fw_data, 0, len);
                         return fw_data;

@@ -419,7 +419,7 @@ namespace galsaVex.Driver.Log
                             MeasureValues = new Dictionary<Enums.MeasurePointType, List<float>>
                             {
                                 {
-                                    Enums.MeasurePointType.Humi,
+                                    Enums.MeasurePointType.HumidAbs,
                                     new List<float> {v1}
                                 },
                                 {

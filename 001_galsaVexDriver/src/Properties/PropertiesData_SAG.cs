@@ -109,24 +109,18 @@ public class PropertiesData_SAG : PropertiesData, IPropertiesData_Ethernet, IPro
         StreamExtensions.Write(memoryStream, (byte)ModbusByteOrder);
         StreamExtensions.Write(memoryStream, SNMPServerActive);
         StreamExtensions.Write(memoryStream, (byte)SNMPVersion);
-        // A null string is sent as length 0 with no characters. The length is cast to byte, so for
-        // a 300-character string the prefix becomes 44 while the full text is still passed to
-        // Write.
-        StreamExtensions.Write(memoryStream, (byte)(SNMPUser ?? "").Length);
-        StreamExtensions.Write(memoryStream, SNMPUser ?? "", (SNMPUser ?? "").Length);
+        // A null string is sent as length 0 with no characters.
+        StreamExtensions.WriteWithLengthByte(memoryStream, SNMPUser);
         StreamExtensions.Write(memoryStream, SNMPPasswordEnabled);
         StreamExtensions.Write(memoryStream, (byte)SNMPPasswordType);
-        StreamExtensions.Write(memoryStream, (byte)(SNMPPassword ?? "").Length);
-        StreamExtensions.Write(memoryStream, SNMPPassword ?? "", (SNMPPassword ?? "").Length);
+        StreamExtensions.WriteWithLengthByte(memoryStream, SNMPPassword);
         StreamExtensions.Write(memoryStream, SNMPEncryptionEnabled);
         StreamExtensions.Write(memoryStream, (byte)SNMPEncryptionType);
-        StreamExtensions.Write(memoryStream, (byte)(SNMPEncyptionKey ?? "").Length);
-        StreamExtensions.Write(memoryStream, SNMPEncyptionKey ?? "", (SNMPEncyptionKey ?? "").Length);
+        StreamExtensions.WriteWithLengthByte(memoryStream, SNMPEncyptionKey);
         StreamExtensions.Write(memoryStream, MySqlServerActive);
         // The NTP server list travels as a single length-prefixed string, with the same one-byte
         // length limit as the SNMP strings.
-        StreamExtensions.Write(memoryStream, (byte)(NTPServers ?? "").Length);
-        StreamExtensions.Write(memoryStream, NTPServers ?? "", (NTPServers ?? "").Length);
+        StreamExtensions.WriteWithLengthByte(memoryStream, NTPServers);
         return memoryStream.ToArray();
     }
 }

@@ -69,11 +69,8 @@ namespace galsaVex.Driver.SAG
             {
                 ms.Write(SAGCommand);
                 ms.Write(Serial);
-                // The description is sent as a one-byte length followed by its characters; the
-                // cast keeps only the low 8 bits, so the length prefix is only right for
-                // descriptions of at most 255 characters.
-                ms.Write((byte)(Description ?? "").Length);
-                ms.Write(Description ?? "", (Description ?? "").Length);
+                // The description is sent as a one-byte length followed by its UTF-8 bytes.
+                ms.WriteWithLengthByte(Description);
                 ms.Write(RfAddress);
                 ms.Write(Interval);
                 // The point count is one byte, followed by two bytes per point (type, index);
@@ -127,8 +124,7 @@ namespace galsaVex.Driver.SAG
             {
                 ms.Write(SAGCommand);
                 ms.Write(ChangeDeviceId);
-                ms.Write((byte)(DeviceDescription ?? "").Length);
-                ms.Write(DeviceDescription ?? "", (DeviceDescription ?? "").Length);
+                ms.WriteWithLengthByte(DeviceDescription);
                 ms.Write(DeviceInterval);
 
                 return ms.ToArray();
@@ -258,11 +254,9 @@ namespace galsaVex.Driver.SAG
             {
                 ms.Write(Id);
                 ms.Write(Serial);
-                ms.Write((byte)(Description ?? "").Length);
-                ms.Write(Description ?? "", (Description ?? "").Length);
+                ms.WriteWithLengthByte(Description);
                 ms.Write(Address);
-                ms.Write((byte)(Host ?? "").Length);
-                ms.Write(Host ?? "", (Host ?? "").Length);
+                ms.WriteWithLengthByte(Host);
                 ms.Write(Slave);
                 ms.Write(Interval);
                 ms.Write(MeasurePointCount);

@@ -44,9 +44,8 @@ namespace wDeviceWin
                 IPInterfaceProperties iProps = iface.GetIPProperties();
                 IPv4InterfaceProperties ipv4Props = iProps.GetIPv4Properties();
                 if (ipv4Props == null) return;
-                // First throws if an interface that is up with IPv4 properties has no IPv4 unicast
-                // address, which ends the whole Discover call.
-                UnicastIPAddressInformation info = iProps.UnicastAddresses.Where(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).First();
+                UnicastIPAddressInformation info = iProps.UnicastAddresses.Where(ua => ua.Address.AddressFamily == AddressFamily.InterNetwork).FirstOrDefault();
+                if (info == null) return;
                 UdpClient udpClient = new UdpClient();
                 udpClient.EnableBroadcast = true;
                 // The interface index must be in network byte order for the MulticastInterface

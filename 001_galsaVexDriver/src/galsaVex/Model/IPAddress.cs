@@ -1,3 +1,5 @@
+using System.Xml.Serialization;
+
 namespace galsaVex.Model;
 
 /// <summary>
@@ -6,9 +8,13 @@ namespace galsaVex.Model;
 public class IPAddress
 {
     public static readonly IPAddress Any = new IPAddress(new byte[] { 0, 0, 0, 0 });
-    public static readonly IPAddress None = new IPAddress(new byte[] { 255, 255, 255, 255 });
 
-    private readonly byte[] _Address;
+    private byte[] _Address;
+
+    /// <summary>
+    /// For XmlSerializer, which then sets Text.
+    /// </summary>
+    private IPAddress() : this(new byte[4]) { }
 
     public IPAddress(byte[] address)
     {
@@ -23,6 +29,13 @@ public class IPAddress
     public override string ToString()
     {
         return string.Join(".", _Address);
+    }
+
+    [XmlText]
+    public string Text
+    {
+        get => ToString();
+        set => _Address = value.Split('.').Select(byte.Parse).ToArray();
     }
 
     public override bool Equals(object obj)

@@ -1,3 +1,5 @@
+using System.Xml.Serialization;
+
 namespace galsaVex.Model;
 
 /// <summary>
@@ -7,7 +9,12 @@ public class PhysicalAddress
 {
     public static readonly PhysicalAddress None = new PhysicalAddress(new byte[0]);
 
-    private readonly byte[] _Address;
+    private byte[] _Address;
+
+    /// <summary>
+    /// For XmlSerializer, which then sets Text.
+    /// </summary>
+    private PhysicalAddress() : this(new byte[0]) { }
 
     public PhysicalAddress(byte[] address)
     {
@@ -25,6 +32,13 @@ public class PhysicalAddress
     public override string ToString()
     {
         return Convert.ToHexString(_Address);
+    }
+
+    [XmlText]
+    public string Text
+    {
+        get => ToString();
+        set => _Address = Convert.FromHexString(value);
     }
 
     public override bool Equals(object obj)
