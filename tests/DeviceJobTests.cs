@@ -214,6 +214,9 @@ public class DeviceJobTests
         var found = Assert.Single(search.Results);
         Assert.Equal(20123456u, found.Serial);
         Assert.Equal(MeasurePointType.Temp, found.Points[1].PointType);
+        var otherType = new SearchDeviceData { DeviceType = SAG_SaveDeviceType.ConverterDeviceHLNT, Host = "converter-2" };
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(otherType));
+        Assert.Equal(20654321u, Assert.Single(otherType.Results).Serial);
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new AddDeviceData { AddDevice = _SAGData.AddDeviceConfig.FromSearchResult(found, 60) }));
         var rf = new AddRfDeviceData { Serial = 30000001, Description = "Kühlhaus Süd", RfAddress = 5, Interval = 120, Points = found.Points };
@@ -231,11 +234,24 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new DeletedDeviceData { DeleteDeviceId = info.Id }));
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
         Assert.Equal((30000001u, "Kühlhaus Süd", (byte)5, 120), (info.Serial, info.Description, info.Address, info.Interval));
+        var points = new[] { new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = 0 }, new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = 1 } };
+        Assert.All(points, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
+        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), points.Select(p => (p.PointType, p.PointIndex)));
         Assert.Equal(PellaRa.Status.ParameterError, gateway.Read(new DeviceInfoData { DeviceIndex = 1 }));
         Assert.Equal(PellaRa.Status.ParameterError, gateway.Write(new DeletedDeviceData { DeleteDeviceId = 99 }));
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new EnableRespondPairingData { Enable = true }));
         Assert.True(instrument.Gateway.RespondsToPairing);
+
+        instrument.Gateway.InitRequests.Enqueue(new byte[] { (byte)DeviceType.RfLoggerOneProbeInput }.Concat(BitConverter.GetBytes(30000002u))
+            .Concat(new byte[] { 2, (byte)MeasurePointType.Humi, (byte)MeasurePointType.Temp }).ToArray());
+        var poll = new PollReceivedRfInitData();
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(poll));
+        Assert.True(poll.Found);
+        Assert.Equal((DeviceType.RfLoggerOneProbeInput, 30000002u), (poll.Data.DeviceType, poll.Data.Serial));
+        Assert.Equal(new[] { MeasurePointType.Humi, MeasurePointType.Temp }, poll.Data.ValueTypes);
+        Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(poll));
+        Assert.False(poll.Found);
     }
 
     [Fact]

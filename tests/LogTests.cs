@@ -107,6 +107,10 @@ public class LogTests
         Assert.Equal(new[] { T0, T0.AddSeconds(95) }, log.Data.Select(e => e.Timestamp));
         Assert.Equal(new[] { 1f, 0f }, log.Data[0].MeasureValues[MeasurePointType.LogicInput]);
         Assert.Equal(new[] { 0f, 1f }, log.Data[1].MeasureValues[MeasurePointType.LogicInput]);
+
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Write(device.CreateSpecific<TestDataClearDataLog>()));
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(log));
+        Assert.Empty(log.Data);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the stand-alone gateway's device management (command 0x61 and its sub-commands),
 // written from what the SAG classes send and read: a list of devices that the sub-commands add,
-// change, list and delete, and a search answered from a data file.
+// change, list and delete, with their measure points, radio init requests that a test puts in,
+// and a search answered from a data file by device type.
 using System.IO.Compression;
 using System.Text;
 using System.Xml.Linq;
@@ -19,9 +20,13 @@ public class Gateway
         public int Interval;
         public byte Type;
         public byte PointCount;
+        /// <summary>
+        /// The measure points the device was added with: type, probe index, point index.
+        /// </summary>
+        public List<(byte Type, byte Probe, byte Index)> Points = new List<(byte, byte, byte)>();
     }
 
-    const byte EnablePairing = 1, PollInit = 2, SendInit = 3, AddRfDevice = 4, DeviceInfo = 5, Search = 10;
+    const byte EnablePairing = 1, PollInit = 2, SendInit = 3, AddRfDevice = 4, DeviceInfo = 5, PointInfo = 6, Search = 10;
     const byte AddDevice = 100, DeleteDevice = 101, ChangeDevice = 102;
 
     /// <summary>
@@ -32,10 +37,21 @@ public class Gateway
         { "RMSRfDevice", 0 }, { "ConverterDeviceAC3000", 10 }, { "ConverterDeviceHLNT", 11 }, { "ConverterDeviceFG2", 12 },
     };
 
-    readonly byte[] _SearchResults;
+    /// <summary>
+    /// The measure point types as the XML of an added device names them, with their codes.
+    /// </summary>
+    static readonly Dictionary<string, byte> PointTypes = new Dictionary<string, byte> { { "Humi", 1 }, { "Temp", 2 } };
+
+    readonly XElement _SearchResults;
     long _NextId = 1;
 
     public List<Device> Devices { get; } = new List<Device>();
+
+    /// <summary>
+    /// Radio init requests the gateway received (device type, serial, value count, value types),
+    /// handed out oldest first, one per poll.
+    /// </summary>
+    public Queue<byte[]> InitRequests { get; } = new Queue<byte[]>();
     public bool RespondsToPairing { get; private set; }
 
     /// <summary>
@@ -43,7 +59,7 @@ public class Gateway
     /// </summary>
     public Gateway(string searchFile)
     {
-        _SearchResults = Deflate(File.ReadAllBytes(searchFile));
+        _SearchResults = XElement.Load(searchFile);
     }
 
     /// <summary>
@@ -70,7 +86,7 @@ public class Gateway
                 RespondsToPairing = r.ReadBoolean();
                 return new[] { sub, (byte)(RespondsToPairing ? 1 : 0) };
             case PollInit:
-                return new byte[] { 0 };
+                return InitRequests.Count > 0 ? new byte[] { 1 }.Concat(InitRequests.Dequeue()).ToArray() : new byte[] { 0 };
             case SendInit:
                 return new byte[] { (byte)(RespondsToPairing ? 1 : 0) };
             case AddRfDevice:
@@ -80,6 +96,8 @@ public class Gateway
                 device.Address = r.ReadByte();
                 device.Interval = r.ReadUInt16();
                 device.PointCount = r.ReadByte();
+                for (int i = 0; i < device.PointCount; i++)
+                    device.Points.Add((r.ReadByte(), 0, r.ReadByte()));
                 Devices.Add(device);
                 return new[] { sub };
             }
@@ -95,6 +113,8 @@ public class Gateway
                     Interval = int.Parse((string)config.Element("Interval")),
                     Type = DeviceTypes[(string)config.Element("DeviceType")],
                     PointCount = (byte)config.Element("Points").Elements().Count(),
+                    Points = config.Element("Points").Elements().Select(p => (PointTypes[(string)p.Element("PointType")],
+                        byte.Parse((string)p.Element("ProbeIndex")), byte.Parse((string)p.Element("PointIndex")))).ToList(),
                 });
                 return new[] { sub };
             }
@@ -134,8 +154,23 @@ public class Gateway
                 w.Write((ushort)(1000 + 100 * index));
                 return answer.ToArray();
             }
+            case PointInfo:
+            {
+                long id = r.ReadInt64();
+                int index = r.ReadByte();
+                int at = Devices.FindIndex(d => d.Id == id);
+                if (at < 0 || index >= Devices[at].Points.Count) return null;
+                var point = Devices[at].Points[index];
+                // point id, type, probe and point index, last value (none yet), Modbus address
+                return BitConverter.GetBytes(id * 256 + index).Concat(new[] { point.Type, point.Probe, point.Index })
+                    .Concat(BitConverter.GetBytes(float.NaN)).Concat(BitConverter.GetBytes((ushort)(1000 + 100 * at + 2 * index))).ToArray();
+            }
             case Search:
-                return _SearchResults;
+            {
+                byte type = r.ReadByte();
+                var found = new XElement(_SearchResults.Name, _SearchResults.Elements().Where(e => DeviceTypes[(string)e.Element("DeviceType")] == type));
+                return Deflate(Encoding.UTF8.GetBytes(found.ToString()));
+            }
         }
         return null;
     }
