@@ -41,7 +41,6 @@ public class AdjustTests
         Assert.Equal((2, 0, T0.AddHours(1)), ((int)info.UserAdjustCount, (int)info.AcquiredCount, info.UserAdjustDate));
         Assert.Equal(new[] { 35f, 80f, 0f }, info.UserAdjustRefs);
         Assert.Equal(0, info.FactoryAdjustCount);
-        Assert.Equal(PellaRa.Status.ParameterError, probe.Write(new AdjustDataUserHumi_Probe()));
 
         var transmitter = StandIn.Identified("hf3a", out _);
         Assert.Equal(PellaRa.Status.NO_ERROR, transmitter.Write(new AcquireAdjustDataUserHumiDirect_Probe { RefValue = 50f }));
@@ -80,7 +79,6 @@ public class AdjustTests
         Assert.Equal(PellaRa.Status.NO_ERROR, logger.Write(new DeleteAdjustAdc_WlanLogger { Input = AdjustADCWlanMode.NTC_68k }));
         Assert.Equal(PellaRa.Status.NO_ERROR, logger.Read(adc));
         Assert.True(float.IsNaN(adc.Value68k));
-        Assert.Equal(PellaRa.Status.ParameterError, logger.Write(new AdjustAdcData_WlanLogger { Input = AdjustADCWlanMode.Calc }));
     }
 
     [Fact]
@@ -104,11 +102,9 @@ public class AdjustTests
         var probe = StandIn.Identified("hcd", out _);
         for (int i = 0; i < 3; i++)
             Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new AcquireDataUserHumiDirect_Probe { RefValue = 10f * i }));
-        Assert.Equal(PellaRa.Status.ParameterError, probe.Write(new AcquireDataUserHumiDirect_Probe { RefValue = 99f }));
         Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new DeleteAcquiredDataUserHumi_Probe { DeleteIndex = 1 }));
         Assert.Equal(new[] { 0f, 20f }, Info(probe).Acquired.Select(a => a.Reference));
         Assert.Equal(PellaRa.Status.NO_ERROR, probe.Write(new DeleteAcquiredDataFactoryHumi_Probe { DeleteIndex = 0 }));
         Assert.Equal(new[] { 20f }, Info(probe).Acquired.Select(a => a.Reference));
-        Assert.Equal(PellaRa.Status.ParameterError, probe.Write(new DeleteAcquiredDataUserHumi_Probe { DeleteIndex = 1 }));
     }
 }

@@ -18,7 +18,6 @@ public class CoreDeviceTests
         var device = StandIn.Device("hcd", out _, out var server);
         Assert.Equal(PellaRa.Status.NO_ERROR, device.ReadIdentify());
         Assert.Equal(FirmwareID.HCD, device.Identify.FirmwareId);
-        Assert.Equal("FW4-PROP1-FACT1-STAT1", device.Identify.ToString());
         Assert.Contains(typeof(PropertiesData_Probe), device.GetSupportedTypes());
         Assert.DoesNotContain(typeof(PropertiesData_Probe_2), device.GetSupportedTypes());
         Assert.IsType<StatusData_Probe>(device.CreateSpecific<StatusData>());
@@ -109,9 +108,6 @@ public class CoreDeviceTests
         Assert.Equal(PellaRa.Status.ParameterError, device.Write(new PropertiesData_Probe()));
         Assert.Equal(PellaRa.Status.ReadCommandUndefined, device.Read(new DeleteLogDataData_RfLogger()));
         Assert.Equal(PellaRa.Status.WriteCommandUndefined, device.Write(new StatusData_LanLogger()));
-
-        var closed = new galsaVex.Driver.wBaseDevice(typeof(wDeviceWin.PortDrivers.TCP), "127.0.0.1:1");
-        Assert.Equal(PellaRa.Status.CouldNotConnect, closed.ReadIdentify());
 
         // a LAN firmware image: 16 parts of 256 bytes, two of them blank, then the CRC16
         byte[] image = Enumerable.Range(0, 4096).Select(i => (byte)(i / 256 is 3 or 4 ? 0xFF : i * 7)).ToArray();

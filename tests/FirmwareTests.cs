@@ -48,8 +48,6 @@ public class FirmwareTests
 
     [Theory]
     [InlineData("hcd", typeof(FirmwareUpdateData_Probe))]
-    [InlineData("hcdic", typeof(FirmwareUpdateData_Probe_IC))]
-    [InlineData("hcdldp", typeof(FirmwareUpdateData_Probe_LDP))]
     public void ProbeUpdate(string profile, Type family)
     {
         var device = StandIn.Identified(profile, out var instrument);

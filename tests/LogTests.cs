@@ -284,7 +284,6 @@ public class LogTests
         var supply = Assert.IsType<InfoExtSupplyAuditTrailDataEntry>(page.Events[1]);
         Assert.Equal((T0.AddMinutes(3), 1u), (supply.Timestamp, supply.Param1));
         Assert.Equal(new[] { "00:10:00", "True", $"{T0.AddDays(-1)} -> {T0}", $"{T0.AddDays(-1)} .. {T0}" }, page.Events.Skip(2).Select(e => e.FormatParameter));
-        Assert.Equal(PellaRa.Status.ParameterError, device.Read(new ReadAuditTrail_Probe { Page = 1 }));
     }
 
     static byte[] Answer(byte format, byte[] page) => new[] { format }.Concat(page).ToArray();

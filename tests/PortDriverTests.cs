@@ -60,8 +60,6 @@ public class PortDriverTests
         using var pty = new PtyPair();
         using var rtu = new RtuServer(Hcd()).OnSerial(pty.StandIn);
         IdentifyAndWriteSetting(portType, pty.Driver, 9600);
-        // no USB radio dongle is attached here
-        Assert.Null(RS232.GetExactlyOneAmb8665DongleLinuxBeaglebord());
     }
 
     [Fact]

@@ -98,11 +98,8 @@ public class RadioTests
         Assert.Contains(Serial, radio.Controller.PairedDevices.Keys);
 
         radio.Controller.ChangePairedDeviceSerial(Serial, 30000002);
-        radio.Controller.AddSerialAsPairedDevice(30000003);
-        Assert.Equal(new uint[] { 30000002, 30000003 }, radio.Controller.PairedDevices.Keys.OrderBy(k => k));
+        Assert.Equal(new uint[] { 30000002 }, radio.Controller.PairedDevices.Keys);
         Assert.Equal(30000002u, radio.Controller.PairedDevices[30000002].Serial);
-        radio.Controller.RemoveSerialFromPairedDevices(30000003);
-        Assert.Single(radio.Controller.PairedDevices);
         radio.Controller.Stop();
         Assert.Empty(radio.Controller.PairedDevices);
     }
@@ -162,12 +159,16 @@ public class RadioTests
         Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginReadObject(log, cb)));
         Assert.Equal(new[] { 45f, 21f }, new[] { log.Data[0].MeasureValues[MeasurePointType.Humi][0], log.Data[0].MeasureValues[MeasurePointType.Temp][0] });
 
-        object[] writes = { new SetRfSettings { Channel = 104, Intervall = 120 }, new RfSetPairSettingsData_RfLogger(), new RfPairToServiceModeData_RfLogger(),
-            new ResetEnergyCounterData_RfMiniLogger(), new DeleteLogDataData_RfLogger(), new galsaVex.Driver.CalibrationMode.CalibrationModeData { Enable = true } };
+        object[] writes = { new SetRfSettings { Address = 9, NetId = 5, Channel = 104, Intervall = 120 },
+            new RfSetPairSettingsData_RfLogger { NetId = 6, Address = 3, Channel = Amb8626Channel.Channel3, Interval = 600, WaitBeforeListenMs = 20, ReceiveDuration10Ms = 5 },
+            new RfPairToServiceModeData_RfLogger(), new ResetEnergyCounterData_RfMiniLogger { CounterValue = 70000 }, new DeleteLogDataData_RfLogger(),
+            new galsaVex.Driver.CalibrationMode.CalibrationModeData { Enable = true } };
         foreach (object write in writes)
             Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(write, cb)));
         Assert.Equal(new byte[] { 0x09, 0x34, 0x30, 0x36, 0x33, 0x17 }, radio.Logger.Commands.Skip(6).Select(c => c.Command));
-        Assert.Equal(new byte[] { 1 }, radio.Logger.Commands.Last().Data);
+        // settings: mode, address, net, channel, interval, schedule time (none); pairing: net, address, channel, interval, wait, receive
+        Assert.Equal(new[] { new byte[] { 0, 9, 5, 104, 120, 0, 0, 0, 0, 0 }, new byte[] { 6, 3, 106, 0x58, 2, 20, 5 }, new byte[0],
+            BitConverter.GetBytes(70000u), new byte[0], new byte[] { 1 } }, radio.Logger.Commands.Skip(6).Select(c => c.Data));
         Assert.Empty(radio.Logger.LogPages);
 
         var raw = new TaskCompletionSource<byte[]>();

@@ -3,6 +3,7 @@ using galsaVex;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
 using galsaVex.Enums;
+using galsaVex.Driver.CallBackMessages;
 
 namespace galsaVex.Driver.DeleteAcquiredUser
 {

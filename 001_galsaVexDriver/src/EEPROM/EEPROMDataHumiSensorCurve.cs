@@ -2,10 +2,10 @@ using System;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
 
     /// <summary>
     /// Holds one version byte followed by 121 four-byte floats, read and written as a single

@@ -4,10 +4,10 @@ using System.Runtime;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
 
     /// <summary>
     /// Holds two floats stored back to back in one 8-byte block at address 123.

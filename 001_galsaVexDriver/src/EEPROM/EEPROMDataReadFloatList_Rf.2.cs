@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using galsaVex.Attributes;
 using galsaVex.Driver.Test;
 using galsaVex.Interfaces;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {

@@ -2,10 +2,10 @@ using System;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
 
     /// <summary>
     /// Stores two regions. The info block holds 3 header bytes followed by 15 humidity points and

@@ -2,10 +2,10 @@ using System;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
 using galsaVex.Interfaces;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
 
     /// <summary>
     /// One contiguous block of 202 bytes: 4 header bytes, 9 DAC points and 9 temperature points as

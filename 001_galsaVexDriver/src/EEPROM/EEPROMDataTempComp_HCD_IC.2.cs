@@ -6,7 +6,7 @@ using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
+  using Status = galsaVex.PortDriver.PellaRa.Status;
   /// <summary>
   /// Maps the probe's temperature compensation table: 31 rows of 11 signed bytes each, followed by
   /// one version byte, stored in device memory from address 530 on.

@@ -3,13 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
+using galsaVex.Config;
 using galsaVex.Driver.EEPROM;
 using galsaVex.Interfaces;
 using galsaVex.PortDriver;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// Block at 0x0212: 31 rows of 11 signed bytes (341 bytes), then one version byte, 342 bytes in
     /// all.

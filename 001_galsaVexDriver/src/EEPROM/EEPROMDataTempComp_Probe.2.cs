@@ -7,7 +7,7 @@ using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
+  using Status = galsaVex.PortDriver.PellaRa.Status;
   /// <summary>
   /// Same layout and block transfer as the HCD_IC table, but with only 14 rows, from -40 to 90.
   /// </summary>

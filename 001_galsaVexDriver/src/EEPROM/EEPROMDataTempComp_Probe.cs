@@ -3,13 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using galsaVex.Attributes;
+using galsaVex.Config;
 using galsaVex.Driver.EEPROM;
 using galsaVex.Interfaces;
 using galsaVex.PortDriver;
+using galsaVex.PortDriver.PellaRa;
 
 namespace galsaVex.Driver.EEPROM
 {
-    using Status = galsaVex.PortDriver.PellaRa.Status;
     /// <summary>
     /// Same format and same start address 0x0212 as the HCD_IC block, but with 14 rows of 11 signed
     /// bytes (154 bytes) plus the version byte.

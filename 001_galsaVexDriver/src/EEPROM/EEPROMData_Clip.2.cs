@@ -1,5 +1,11 @@
+using galsaVex.Driver.MeasurementsConstValue;
+using galsaVex.PortDriver.PellaRa.Data.EEPROM;
+using galsaVex.Communication;
 using galsaVex.Attributes;
 using galsaVex.Enums;
+using galsaVex.Driver.Device;
+using galsaVex.PortDriver.LanProtocoll.DLLExtensions;
+using galsaVex.PortDriver.PellaRa;
 using galsaVex.Interfaces;
 
 namespace galsaVex.Driver.EEPROM

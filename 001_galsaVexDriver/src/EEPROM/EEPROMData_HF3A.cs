@@ -1,4 +1,6 @@
 using galsaVex.Attributes;
+using galsaVex.Config;
+using galsaVex.Driver.Base;
 using galsaVex.Enums;
 using galsaVex.PortDriver;
 
