@@ -19,7 +19,6 @@ public class Gateway
         public string Host;
         public int Interval;
         public byte Type;
-        public byte PointCount;
         /// <summary>
         /// The measure points the device was added with: type, probe index, point index.
         /// </summary>
@@ -95,8 +94,8 @@ public class Gateway
                 device.Description = Encoding.UTF8.GetString(r.ReadBytes(r.ReadByte()));
                 device.Address = r.ReadByte();
                 device.Interval = r.ReadUInt16();
-                device.PointCount = r.ReadByte();
-                for (int i = 0; i < device.PointCount; i++)
+                int pointCount = r.ReadByte();
+                for (int i = 0; i < pointCount; i++)
                     device.Points.Add((r.ReadByte(), 0, r.ReadByte()));
                 Devices.Add(device);
                 return new[] { sub };
@@ -112,7 +111,6 @@ public class Gateway
                     Host = (string)config.Element("Address") ?? "",
                     Interval = int.Parse((string)config.Element("Interval")),
                     Type = DeviceTypes[(string)config.Element("DeviceType")],
-                    PointCount = (byte)config.Element("Points").Elements().Count(),
                     Points = config.Element("Points").Elements().Select(p => (PointTypes[(string)p.Element("PointType")],
                         byte.Parse((string)p.Element("ProbeIndex")), byte.Parse((string)p.Element("PointIndex")))).ToList(),
                 });
@@ -148,7 +146,7 @@ public class Gateway
                 w.Write(Encoding.UTF8.GetBytes(d.Host));
                 w.Write(false);
                 w.Write(d.Interval);
-                w.Write(d.PointCount);
+                w.Write((byte)d.Points.Count);
                 w.Write(d.Type);
                 w.Write(0u);
                 w.Write((ushort)(1000 + 100 * index));
