@@ -212,8 +212,12 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(rf));
         var info = new DeviceInfoData { DeviceIndex = 0 };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
-        Assert.Equal((20123456u, "HygroLog AC3011", "12", 60, SAG_SaveDeviceType.ConverterDeviceAC3000, (byte)2),
+        Assert.Equal((20123456u, "HygroLog AC3011", "12", 60, SAG_SaveDeviceType.ConverterDeviceAC3000, (byte)3),
             (info.Serial, info.Description, info.Host, info.Interval, info.Type, info.MeasurePointCount));
+        var points = found.Points.Select((p, i) => new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = (byte)i }).ToArray();
+        Assert.All(points, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
+        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), points.Select(p => (p.PointType, p.PointIndex)));
+        Assert.Equal(MeasurePointType.DewPoint, points[2].PointType);
 
         var change = new ChangeDeviceDescriptionAndIntervalData { ChangeDeviceId = info.Id, DeviceDescription = "Kühlraum", DeviceInterval = 300 };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(change));
@@ -223,9 +227,9 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new DeletedDeviceData { DeleteDeviceId = info.Id }));
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
         Assert.Equal((30000001u, "Kühlhaus Süd", (byte)5, 120), (info.Serial, info.Description, info.Address, info.Interval));
-        var points = new[] { new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = 0 }, new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = 1 } };
-        Assert.All(points, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
-        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), points.Select(p => (p.PointType, p.PointIndex)));
+        var rfPoints = found.Points.Select((p, i) => new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = (byte)i }).ToArray();
+        Assert.All(rfPoints, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
+        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), rfPoints.Select(p => (p.PointType, p.PointIndex)));
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new EnableRespondPairingData { Enable = true }));
         Assert.True(instrument.Gateway.RespondsToPairing);

@@ -39,7 +39,13 @@ public class Gateway
     /// <summary>
     /// The measure point types as the XML of an added device names them, with their codes.
     /// </summary>
-    static readonly Dictionary<string, byte> PointTypes = new Dictionary<string, byte> { { "Humi", 1 }, { "Temp", 2 } };
+    static readonly Dictionary<string, byte> PointTypes = new Dictionary<string, byte>
+    {
+        { "Adc", 0x00 }, { "Humi", 0x01 }, { "Temp", 0x02 }, { "Aw", 0x03 }, { "Particle", 0x04 }, { "DewPoint", 0x10 }, { "CO2", 0x20 },
+        { "Light", 0x21 }, { "Pressure", 0x30 }, { "DiffPressure", 0x31 }, { "FlowVelocity", 0x32 }, { "LogicInput", 0x3E },
+        { "LogicOutput", 0x3F }, { "CalcedDewPoint", 0x64 }, { "Frostpoint", 0x65 }, { "Wetbulb", 0x66 }, { "HumidAbs", 0x67 },
+        { "Difference", 0xC8 }, { "Ratio", 0xC9 }, { "Unused", 0xFF },
+    };
 
     readonly XElement _SearchResults;
     long _NextId = 1;
