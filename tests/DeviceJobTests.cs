@@ -207,6 +207,14 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(otherType));
         Assert.Equal(20654321u, Assert.Single(otherType.Results).Serial);
 
+        // Reads every point of a device through the gateway; they must be the points of the search result.
+        MeasurePointInfoData[] ReadPoints(long deviceId)
+        {
+            var points = found.Points.Select((p, i) => new MeasurePointInfoData { DeviceId = deviceId, MeasurePointIndex = (byte)i }).ToArray();
+            Assert.All(points, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
+            Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), points.Select(p => (p.PointType, p.PointIndex)));
+            return points;
+        }
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new AddDeviceData { AddDevice = _SAGData.AddDeviceConfig.FromSearchResult(found, 60) }));
         var rf = new AddRfDeviceData { Serial = 30000001, Description = "Kühlhaus Süd", RfAddress = 5, Interval = 120, Points = found.Points };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(rf));
@@ -214,10 +222,7 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
         Assert.Equal((20123456u, "HygroLog AC3011", "12", 60, SAG_SaveDeviceType.ConverterDeviceAC3000, (byte)3),
             (info.Serial, info.Description, info.Host, info.Interval, info.Type, info.MeasurePointCount));
-        var points = found.Points.Select((p, i) => new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = (byte)i }).ToArray();
-        Assert.All(points, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
-        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), points.Select(p => (p.PointType, p.PointIndex)));
-        Assert.Equal(MeasurePointType.DewPoint, points[2].PointType);
+        Assert.Equal(MeasurePointType.DewPoint, ReadPoints(info.Id)[2].PointType);
 
         var change = new ChangeDeviceDescriptionAndIntervalData { ChangeDeviceId = info.Id, DeviceDescription = "Kühlraum", DeviceInterval = 300 };
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(change));
@@ -227,9 +232,7 @@ public class DeviceJobTests
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new DeletedDeviceData { DeleteDeviceId = info.Id }));
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(info));
         Assert.Equal((30000001u, "Kühlhaus Süd", (byte)5, 120), (info.Serial, info.Description, info.Address, info.Interval));
-        var rfPoints = found.Points.Select((p, i) => new MeasurePointInfoData { DeviceId = info.Id, MeasurePointIndex = (byte)i }).ToArray();
-        Assert.All(rfPoints, p => Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Read(p)));
-        Assert.Equal(found.Points.Select(p => (p.PointType, (byte)p.PointIndex)), rfPoints.Select(p => (p.PointType, p.PointIndex)));
+        ReadPoints(info.Id);
 
         Assert.Equal(PellaRa.Status.NO_ERROR, gateway.Write(new EnableRespondPairingData { Enable = true }));
         Assert.True(instrument.Gateway.RespondsToPairing);
