@@ -284,6 +284,11 @@ public class LogTests
         var supply = Assert.IsType<InfoExtSupplyAuditTrailDataEntry>(page.Events[1]);
         Assert.Equal((T0.AddMinutes(3), 1u), (supply.Timestamp, supply.Param1));
         Assert.Equal(new[] { "00:10:00", "True", $"{T0.AddDays(-1)} -> {T0}", $"{T0.AddDays(-1)} .. {T0}" }, page.Events.Skip(2).Select(e => e.FormatParameter));
+
+        instrument.Logs.Store(0x47).Add(Page(0, T0, w => { w.Write((ushort)AuditTrailType.Error_Reset); w.Write((byte)0); }));
+        page.Page = 1;
+        Assert.Equal(PellaRa.Status.NO_ERROR, device.Read(page));
+        Assert.IsType<ErrorResetAuditTrailDataEntry>(Assert.Single(page.Events));
     }
 
     static byte[] Answer(byte format, byte[] page) => new[] { format }.Concat(page).ToArray();

@@ -45,7 +45,7 @@ namespace galsaVex.Driver.AuditTrail
             {               
                 // Each entry has at least 7 header bytes (4-byte time, 2-byte type, 1-byte
                 // length); a shorter tail is dropped rather than read past the end of the stream.
-                while (ms.Length - ms.Position >= 14) // only if minimum possible entry length is available
+                while (ms.Length - ms.Position >= 7) // only if minimum possible entry length is available
                 {
                     AuditTrailDataEntry res = null;
 
