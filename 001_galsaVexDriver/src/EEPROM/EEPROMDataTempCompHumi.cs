@@ -307,9 +307,9 @@ namespace galsaVex.Driver.EEPROM
             var readLength = TempereraturePointCount * HumidityPointCount * 2;
             var readCnt = Convert.ToInt32(Math.Ceiling(readLength / Convert.ToDouble(EepromPageSize)));
             readCmd = new EEPROMData_Probe { Length = EepromPageSize };
-            // The status of the info read is thrown away here, so the method returns only the
-            // result of the table read.
-            ret = Status.NO_ERROR;
+            // The status of the info read is kept here, so the method returns it when the
+            // table read succeeds.
+            var infoRet = ret;
             using (var data = new System.IO.MemoryStream())
             {
                 for (var i = 0; i < readCnt; i++)
@@ -333,7 +333,7 @@ namespace galsaVex.Driver.EEPROM
                     Data = data.ReadByteArray(TempereraturePointCount * HumidityPointCount * 2);
                 }
             }
-            return ret;
+            return ret == Status.NO_ERROR ? infoRet : ret;
         }
 
         public async Task<Status> Write(IObjectCustomReadWriteFunctions functions)
@@ -376,8 +376,9 @@ namespace galsaVex.Driver.EEPROM
                 }
             }
 
-            // The table is written even if the info write failed, so the returned status reflects
-            // only the last chunk sent.
+            // The table is written even if the info write failed; the info failure is still
+            // returned when the table write succeeds.
+            var infoRet = ret;
             using (var ms = new System.IO.MemoryStream())
             {
                 ms.Write(Data, 0, Data.Length);
@@ -397,7 +398,7 @@ namespace galsaVex.Driver.EEPROM
                 }
             }
 
-            return ret;
+            return ret == Status.NO_ERROR ? infoRet : ret;
         }
 
         private float[] GetTKArray(int startIdx)
