@@ -118,6 +118,9 @@
                 ValueTempCompTemp[i] = data.ReadShort() / ConversionFactor;
             }
           }
+
+          if (status != PellaRa.Status.NO_ERROR)
+            return status;
         }
 
         // Pause between the info block and the table transfers.
