@@ -206,6 +206,8 @@ namespace galsaVex.Driver.EEPROM
                 // Low limit
                 tmp = Math.Max(tmp, -128.0f);
 
+                tmp = (Single)Math.Round(tmp);
+
                 // Negative values
                 if (tmp < 0)
                     tmp = tmp + 256;
