@@ -160,7 +160,7 @@ namespace galsaVex.Driver.EEPROM
             {
                 // Stored ×10 and clipped to -12.8..12.7. Negatives add 256, so -5.6 is stored as
                 // 200.
-                Single tmp = value[i] * 10.0f;
+                Single tmp = (Single)Math.Round(value[i] * 10.0f);
 
                 // High limit
                 tmp = Math.Min(tmp, 127.0f);
