@@ -26,7 +26,7 @@ public class FirmwareUpdateData_RfMiniLogger_Init : FirmwareUpdateData_Rf_Init
     /// </summary>
     public static byte[] ConvertMiniLoggerFwFromFileContentString(string fileContent)
     {
-        byte[] fwdatOld = ReadHexFile(fileContent);
+        byte[] fwdatOld = ReadHexFile(fileContent) ?? throw new InvalidDataException("Hex file contains no end-of-file record.");
         //FW-Start ist immer bei Adresse 0x600 = 1536
         int fwDataOffsetStart = 1536;
         //unterste Adresse für Prüfsumme: 16382
