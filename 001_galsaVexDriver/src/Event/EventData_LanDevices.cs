@@ -67,6 +67,9 @@ namespace galsaVex.Driver.Event
                         }
                         while ((rs == Status.NO_ERROR) && (read.Status == LogDataReadStatus.Ok));
 
+                        if ((rs == Status.NO_ERROR) && (read.Status == LogDataReadStatus.Error))
+                            rs = Status.ParameterError;
+
                         // All pages are parsed only after the whole transfer succeeded, so a
                         // failed transfer adds no entries at all.
                         if (rs == Status.NO_ERROR)

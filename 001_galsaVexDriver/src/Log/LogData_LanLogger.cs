@@ -67,6 +67,9 @@ namespace galsaVex.Driver.Log
                             }
                         } while (status == PortDriver.PellaRa.Status.NO_ERROR && pageread.Status == LogDataReadStatus.Ok);
 
+                        if (status == PortDriver.PellaRa.Status.NO_ERROR && pageread.Status == LogDataReadStatus.Error)
+                            status = PortDriver.PellaRa.Status.ParameterError;
+
                         if (status == PortDriver.PellaRa.Status.NO_ERROR)
                         {
                             //step3: parse all

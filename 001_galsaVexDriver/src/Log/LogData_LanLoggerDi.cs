@@ -49,6 +49,9 @@ public class LogData_LanLoggerDi : LogData, IObjectCustomReader
                 }
                 while (status == PellaRa.Status.NO_ERROR && r.Status == LogDataReadStatus.Ok);
 
+                if (status == PellaRa.Status.NO_ERROR && r.Status == LogDataReadStatus.Error)
+                    status = PellaRa.Status.ParameterError;
+
                 if (status == PellaRa.Status.NO_ERROR)
                 {
                     var allEnts = new List<LogDataEntry>();

@@ -101,6 +101,9 @@ public class LogData_WlanLogger : LogData, IObjectCustomReader, ICommunicationPr
                 }
                 while (status == PellaRa.Status.NO_ERROR && r.Status == LogDataReadStatus.Ok);
 
+                if (status == PellaRa.Status.NO_ERROR && r.Status == LogDataReadStatus.Error)
+                    status = PellaRa.Status.ParameterError;
+
                 if (status == PellaRa.Status.NO_ERROR)
                 {
                     // Holes are filled once over all blocks, so gaps across block borders are
