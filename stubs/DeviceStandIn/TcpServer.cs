@@ -55,8 +55,7 @@ public class TcpServer : IDisposable
 
     /// <summary>
     /// The answer to one request frame: MBAP header, then address, function, 2-byte length
-    /// (big-endian), command and data. The answer's inner length is little-endian, as
-    /// ReadTcpMessage reads it.
+    /// (big-endian), command and data. The answer is framed the same way.
     /// </summary>
     public static byte[] Answer(Instrument instrument, byte[] request)
     {
@@ -65,7 +64,7 @@ public class TcpServer : IDisposable
         byte command = request[10];
         byte[] answer = instrument.Reply(ref command, data);
         var reply = new List<byte> { request[0], request[1], 0, 0, (byte)((answer.Length + 5) >> 8), (byte)(answer.Length + 5), request[6], request[7] };
-        reply.AddRange(BitConverter.GetBytes((ushort)answer.Length));
+        reply.AddRange(new[] { (byte)(answer.Length >> 8), (byte)answer.Length });
         reply.Add(command);
         reply.AddRange(answer);
         return reply.ToArray();

@@ -249,9 +249,8 @@ namespace galsaVex.PortDriver
 				return Status.WRONG_RESPONSE_FUNCTION_CODE;
 			}
 
-			// This inner length is read in BitConverter byte order, unlike the MBAP fields that go
-			// through GetModbusUInt16.
-			ushort dlen = BitConverter.ToUInt16(response, 2);
+			// This inner length is read through GetModbusUInt16, like the MBAP fields.
+			ushort dlen = response.GetModbusUInt16(2);
 			if (dlen != (response.Length - 5))
 			{
 				return Status.WRONG_MESSAGE_LEN;
