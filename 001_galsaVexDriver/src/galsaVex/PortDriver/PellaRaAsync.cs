@@ -176,8 +176,8 @@ namespace galsaVex.PortDriver
 				return Tuple.Create(PellaRa.Status.WRONG_RESPONSE_FUNCTION_CODE, (byte[])null);
 			}
 
-			// Read with BitConverter, as in the sync version, and not with GetModbusUInt16.
-			ushort dlen = BitConverter.ToUInt16(response, 2);
+			// Read in Modbus byte order, the same order the length field is written in.
+			ushort dlen = response.GetModbusUInt16(2);
 			if (dlen != (response.Length - 5))
 			{
 				return Tuple.Create(PellaRa.Status.WRONG_MESSAGE_LEN, (byte[])null);
