@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 
@@ -11,8 +12,8 @@ namespace galsaVex.PortDriver
     public static class Port
     {
         private static int _HandleCounter = 0;
-        private static Dictionary<int, PortBase> _DriversByHandle = new Dictionary<int, PortBase>();
-        private static Dictionary<string, PortBase> _DriversByPort = new Dictionary<string, PortBase>();
+        private static ConcurrentDictionary<int, PortBase> _DriversByHandle = new ConcurrentDictionary<int, PortBase>();
+        private static ConcurrentDictionary<string, PortBase> _DriversByPort = new ConcurrentDictionary<string, PortBase>();
 
         public enum OpenResult
         {
@@ -134,9 +135,9 @@ namespace galsaVex.PortDriver
                     if (drv == null)
                     {
                         drv = InstantiateDriver(portType, address);
-                        _DriversByHandle.Add(drv.Handle, drv);
+                        _DriversByHandle.TryAdd(drv.Handle, drv);
                         // The key format must match the one built in GetExistingDriver.
-                        _DriversByPort.Add($"{portType.Name}_{address}", drv);
+                        _DriversByPort.TryAdd($"{portType.Name}_{address}", drv);
                     }
                 }
             }
