@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,8 +12,8 @@ namespace galsaVex.PortDriver
     /// </summary>
     public static class PortAsync
     {
-        private static readonly Dictionary<int, PortBaseAsync> _driversByHandle = new Dictionary<int, PortBaseAsync>();
-        private static readonly Dictionary<string, PortBaseAsync> _driversByPort = new Dictionary<string, PortBaseAsync>();
+        private static readonly ConcurrentDictionary<int, PortBaseAsync> _driversByHandle = new ConcurrentDictionary<int, PortBaseAsync>();
+        private static readonly ConcurrentDictionary<string, PortBaseAsync> _driversByPort = new ConcurrentDictionary<string, PortBaseAsync>();
 
         public enum OpenResult
         {
@@ -131,9 +132,9 @@ namespace galsaVex.PortDriver
                     if (drv == null)
                     {
                         drv = InstantiateDriver(portType, address);
-                        _driversByHandle.Add(drv.Handle, drv);
+                        _driversByHandle.TryAdd(drv.Handle, drv);
                         // The key format must match the one built in GetExistingDriver.
-                        _driversByPort.Add($"{portType.Name}_{address}", drv);
+                        _driversByPort.TryAdd($"{portType.Name}_{address}", drv);
                     }
                 }
             }
