@@ -240,6 +240,10 @@ namespace galsaVex.Wireless.Driver
             _NetId = netId;
 
             AmberConfig cfg = _Module.ReadConfig();
+            if (cfg == null)
+            {
+                return false;
+            }
             cfg.ApplyDefaultConfig();
             cfg.MacDefaultSrcAddrLsb = _Address;
             cfg.PhyDefaultChannel = _Channel;

@@ -611,6 +611,9 @@ namespace galsaVex.Wireless.Driver {
 			
 			//set config and write to module
 			AmberConfig cfg = (_Module as Amb8626).ReadConfig();
+			if (cfg == null) {
+				return false;
+			}
 			cfg.ApplyDefaultConfig();
 			cfg.MacDefaultSrcAddrLsb = _Address;
 			cfg.PhyDefaultChannel = _Channel;
@@ -651,6 +654,9 @@ namespace galsaVex.Wireless.Driver {
 
 			//set config and write to module
 			AmberConfig cfg = (_Module as Amb9625).ReadConfig();
+			if (cfg == null) {
+				return false;
+			}
 			cfg.ApplyDefaultConfig();
 			cfg.MacDefaultSrcAddrLsb = _Address;
 			cfg.PhyDefaultChannel = _Channel;

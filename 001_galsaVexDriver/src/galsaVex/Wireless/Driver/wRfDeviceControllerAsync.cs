@@ -259,6 +259,10 @@ namespace galsaVex.Wireless.Driver
             AmberConfig cfg;
 
             cfg = await _Module.ReadConfig(cancellationToken);
+            if (cfg == null)
+            {
+                return false;
+            }
             cfg.ApplyDefaultConfig();
             cfg.MacDefaultSrcAddrLsb = _Address;
             cfg.PhyDefaultChannel = _Channel;
