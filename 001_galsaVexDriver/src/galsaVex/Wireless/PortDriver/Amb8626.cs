@@ -18,8 +18,7 @@ namespace galsaVex.Wireless.PortDriver
     public override AmberConfig ReadConfig()
     {
       Amb8626Config configReadData = new Amb8626Config();
-      ReadConfig(configReadData);
-      return configReadData;
+      return ReadConfig(configReadData) ? configReadData : null;
     }
   }
 

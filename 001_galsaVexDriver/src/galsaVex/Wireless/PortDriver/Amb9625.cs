@@ -17,8 +17,7 @@ namespace galsaVex.Wireless.PortDriver
     public override AmberConfig ReadConfig()
     {
       Amb9625Config configReadData = new Amb9625Config();
-      ReadConfig(configReadData);
-      return configReadData;
+      return ReadConfig(configReadData) ? configReadData : null;
     }
   }
 

@@ -112,7 +112,7 @@ namespace galsaVex.Wireless.PortDriver
     public event EventHandler<Amb8626RxTelegramEventArgs> AsyncRxTelegramEvent;
     public event EventHandler<Amb8626TxTelegramEventArgs> AsyncTxTelegramEvent;
 
-    public void ReadConfig(AmberConfig cfg)
+    public bool ReadConfig(AmberConfig cfg)
     {
       // Config exchanges do not take the read lock, so the loop would steal their responses.
       if (Running)
@@ -120,7 +120,7 @@ namespace galsaVex.Wireless.PortDriver
         throw new Exception("Cannot read config when receiver loop is running");
       }
 
-      ReadFullConfig(cfg);
+      return ReadFullConfig(cfg);
     }
 
     public bool WriteConfig(AmberConfig cfg)
@@ -229,7 +229,7 @@ namespace galsaVex.Wireless.PortDriver
       }
     }
 
-    private void ReadFullConfig(AmberConfig cfg)
+    private bool ReadFullConfig(AmberConfig cfg)
     {
       byte[] request = null;
       using (var trans = new MemoryStream())
@@ -252,10 +252,11 @@ namespace galsaVex.Wireless.PortDriver
         var payloadData = new byte[resp.Data.Length - 2];
         Array.Copy(resp.Data, 2, payloadData, 0, payloadData.Length);
         cfg.TakeReadData(payloadData);
+        return true;
       }
       else
       {
-        cfg = null;
+        return false;
       }
     }
 
