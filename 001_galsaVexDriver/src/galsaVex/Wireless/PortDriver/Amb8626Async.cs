@@ -24,8 +24,7 @@ namespace galsaVex.Wireless.PortDriver
         public override async Task<AmberConfig> ReadConfig(CancellationToken cancellationToken)
         {
             Amb8626Config result = new Amb8626Config();
-            await base.ReadConfig(result, cancellationToken);
-            return result;
+            return await base.ReadConfig(result, cancellationToken) ? result : null;
         }
     }
 
@@ -42,14 +41,12 @@ namespace galsaVex.Wireless.PortDriver
 
 
         /// <summary>
-        /// The config object is returned even if the read failed, so it may hold only default
-        /// values.
+        /// A failed read returns null.
         /// </summary>
         public override async Task<AmberConfig> ReadConfig(CancellationToken cancellationToken)
         {
             Amb9625Config result = new Amb9625Config();
-            await base.ReadConfig(result, cancellationToken);
-            return result;
+            return await base.ReadConfig(result, cancellationToken) ? result : null;
         }
     }
 }

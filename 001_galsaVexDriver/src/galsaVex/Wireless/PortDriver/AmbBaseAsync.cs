@@ -102,12 +102,12 @@ namespace galsaVex.Wireless.PortDriver
             }
         }
 
-        public async Task ReadConfig(AmberConfig cfg, CancellationToken cancellationToken)
+        public async Task<bool> ReadConfig(AmberConfig cfg, CancellationToken cancellationToken)
         {
             // Config reads and the reader loop both consume from the same port, so the loop's
             // Receive calls would steal the reply.
             if (Running) throw new System.Exception("Cannot read config when receiver loop is running");
-            await this.ReadFullConfig(cfg, cancellationToken);
+            return await this.ReadFullConfig(cfg, cancellationToken);
         }
 
         public async Task<bool> WriteConfig(AmberConfig cfg, CancellationToken cancellationToken)
@@ -219,7 +219,7 @@ namespace galsaVex.Wireless.PortDriver
             }
         }
 
-        async Task ReadFullConfig(AmberConfig cfg, CancellationToken cancellationToken)
+        async Task<bool> ReadFullConfig(AmberConfig cfg, CancellationToken cancellationToken)
         {
             byte[] cmd = null;
             using (MemoryStream ms = new MemoryStream())
@@ -243,12 +243,11 @@ namespace galsaVex.Wireless.PortDriver
                 byte[] bytes = new byte[result.Data.Length - 2];
                 System.Array.Copy(result.Data, 2, bytes, 0, bytes.Length);
                 cfg.TakeReadData(bytes);
+                return true;
             }
             else
             {
-                // Only the local parameter is cleared; the caller's object is left untouched and
-                // no error is reported.
-                cfg = null;
+                return false;
             }
         }
 
