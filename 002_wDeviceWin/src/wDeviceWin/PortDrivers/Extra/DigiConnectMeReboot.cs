@@ -47,6 +47,7 @@ namespace wDeviceWin.PortDrivers.Extra
             HttpWebResponse webResp = webReq.GetResponse() as HttpWebResponse;
             WebHeaderCollection webHeader = webResp.Headers;
             string setCooke = webHeader.Get("Set-Cookie");
+            webResp.Close();
             string cookeKeyValue = setCooke.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0];
             string[] keyValue = cookeKeyValue.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
             string cookeKey = keyValue[0];
@@ -80,6 +81,7 @@ namespace wDeviceWin.PortDrivers.Extra
             HttpWebResponse webResp = webReq.GetResponse() as HttpWebResponse;
             WebHeaderCollection webHeader = webResp.Headers;
             string setCooke = webHeader.Get("Set-Cookie");
+            webResp.Close();
             string cookeKeyValue = setCooke.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0];
             string[] keyValue = cookeKeyValue.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
             string cookeKey = keyValue[0];
