@@ -42,8 +42,8 @@ namespace wDeviceWin.Tools
                 for (int i = 1; i < lines.Length; i++)
                 {
                     string[] parts = lines[i].Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                    // Assumes every line holds a serial and a state split by a tab; a line without
-                    // a tab throws.
+                    // Lines without a serial and a state split by a tab (such as server notices) are skipped.
+                    if (parts.Length < 2) continue;
                     ADBDevice dev = new ADBDevice() { Serial = parts[0], Description = parts[1] };
                     ret.Add(dev);
                 }
