@@ -65,6 +65,7 @@ public class PlatformTests
         Assert.Equal("Room 1", clone[0].Description);
         var settings = new PropertiesData_WifiLogger { IPAddress = new IPAddress(new byte[] { 192, 0, 2, 30 }) };
         Assert.Equal(settings.IPAddress, OSImpl.XMLSerialization.XMLCloneObject(settings).IPAddress);
+        Assert.Equal(settings.IPAddress, Assert.IsType<PropertiesData_WifiLogger>(OSImpl.XMLSerialization.XMLCloneObject<PropertiesData>(settings)).IPAddress);
         Assert.Null(OSImpl.XMLSerialization.XMLCloneObject<List<_SAGData.SearchResult>>(null));
     }
 

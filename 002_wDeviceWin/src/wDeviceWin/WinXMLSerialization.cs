@@ -91,7 +91,7 @@ namespace wDeviceWin
         public T XMLCloneObject<T>(T src) where T: class
         {
             if (src == null) return null;
-            return XMLDeSerialize<T>(false, XMLSerialize(false, src));
+            return (T)XMLDeSerialize(false, XMLSerialize(false, src), src.GetType());
         }
 
     }
