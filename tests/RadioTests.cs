@@ -93,6 +93,9 @@ public class RadioTests
         radio.Logger.SendInitRequest((byte)MeasurePointType.Humi, (byte)MeasurePointType.Temp);
         Assert.True(paired.Task.Wait(5000));
         Assert.Equal(Serial, paired.Task.Result);
+        // the module confirms the init response to the controller before the logger takes it
+        var until = DateTime.UtcNow.AddSeconds(5);
+        while (!radio.Logger.InitAcknowledged && DateTime.UtcNow < until) Thread.Sleep(10);
         Assert.True(radio.Logger.InitAcknowledged);
         Assert.Equal((5, 9, 300), (radio.Logger.NetId, radio.Logger.Address, radio.Logger.Interval));
         Assert.Contains(Serial, radio.Controller.PairedDevices.Keys);
