@@ -50,8 +50,7 @@ public class NetworkTests
         found.IP = new galsaVex.Model.IPAddress(new byte[] { 192, 0, 2, 77 });
         found.DHCP = true;
         UdpDiscovery.WriteConfig(found);
-        var until = DateTime.UtcNow.AddSeconds(5);
-        while (!instrument.Received.ToArray().Any(r => r.Command == 0x67) && DateTime.UtcNow < until) Thread.Sleep(10);
+        SpinWait.SpinUntil(() => instrument.Received.ToArray().Any(r => r.Command == 0x67), 5000);
         var again = Assert.Single(UdpDiscovery.DiscoverOnSpecificInterfaceIp(host));
         Assert.Equal(("192.0.2.77", true), (again.IP.ToString(), again.DHCP));
         Assert.Empty(UdpDiscovery.DiscoverOnSpecificInterfaceIp(new galsaVex.Model.IPAddress(new byte[] { 192, 0, 2, 1 })));

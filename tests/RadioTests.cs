@@ -94,8 +94,7 @@ public class RadioTests
         Assert.True(paired.Task.Wait(5000));
         Assert.Equal(Serial, paired.Task.Result);
         // the module confirms the init response to the controller before the logger takes it
-        var until = DateTime.UtcNow.AddSeconds(5);
-        while (!radio.Logger.InitAcknowledged && DateTime.UtcNow < until) Thread.Sleep(10);
+        SpinWait.SpinUntil(() => radio.Logger.InitAcknowledged, 5000);
         Assert.True(radio.Logger.InitAcknowledged);
         Assert.Equal((5, 9, 300), (radio.Logger.NetId, radio.Logger.Address, radio.Logger.Interval));
         Assert.Contains(Serial, radio.Controller.PairedDevices.Keys);
@@ -121,8 +120,7 @@ public class RadioTests
         Assert.Equal(48.5f, device.Measure.ValueByType(MeasurePointType.Humi).Value);
         Assert.Equal(23.25f, device.Measure.ValueByType(MeasurePointType.Temp).Value);
         Assert.Equal(((sbyte)-71, (byte)7), (device.Rssi, device.Address));
-        var until = DateTime.UtcNow.AddSeconds(5);
-        while (radio.Logger.LastSync == null && DateTime.UtcNow < until) Thread.Sleep(10);
+        SpinWait.SpinUntil(() => radio.Logger.LastSync != null, 5000);
         Assert.InRange(radio.Logger.LastSync.Value, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
     }
 
@@ -213,8 +211,7 @@ public class RadioTests
         radio.Controller.FirmwareUpdateDone += (s, e) => done.TrySetResult(true);
         Assert.Equal(wRfDevice.CommandStatus.RxComplete, radio.AtWakeUp(cb => device.BeginWriteObject(new FirmwareUpdateData_RfLogger_Init(), cb)));
         Assert.True(done.Task.Wait(10000));
-        var until = DateTime.UtcNow.AddSeconds(5);
-        while (radio.Logger.FirmwareImage == null && DateTime.UtcNow < until) Thread.Sleep(10);
+        SpinWait.SpinUntil(() => radio.Logger.FirmwareImage != null, 5000);
         Assert.Equal(image, radio.Logger.FirmwareImage);
     }
 
@@ -248,8 +245,7 @@ public class RadioTests
             }
         };
         logger.SendInitRequest((byte)MeasurePointType.Temp);
-        var until = DateTime.UtcNow.AddSeconds(5);
-        while (logger.Address == 0 && DateTime.UtcNow < until) Thread.Sleep(10);
+        SpinWait.SpinUntil(() => logger.Address != 0, 5000);
         Assert.True(logger.InitAcknowledged);
         Assert.Equal((9, 5, 60), (logger.Address, logger.NetId, logger.Interval));
         logger.SendSyncRequest();

@@ -55,9 +55,7 @@ sealed class PtyPair : IDisposable
         Driver = driverLink ?? Path.Combine(dir, "ttyDriver");
         StandIn = Path.Combine(dir, "ttyStandIn");
         _Socat = Process.Start("socat", $"pty,raw,echo=0,link={Driver} pty,raw,echo=0,link={StandIn}");
-        var until = DateTime.UtcNow.AddSeconds(10);
-        while (!(File.Exists(Driver) && File.Exists(StandIn)) && DateTime.UtcNow < until)
-            Thread.Sleep(20);
+        SpinWait.SpinUntil(() => File.Exists(Driver) && File.Exists(StandIn), 10000);
     }
 
     public void Dispose()
