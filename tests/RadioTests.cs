@@ -271,6 +271,10 @@ public class RadioTests
         logger.SendInitRequest((byte)MeasurePointType.Temp);
         Assert.True(paired.Task.Wait(5000));
         Assert.Equal((7, 5), (logger.Address, logger.NetId));
+        // a telegram sent beside the running reader loop gets its own reply
+        var tx = new Amb8626TxTelegram { TargetAddress = 7, TargetChannel = 102, TargetNetId = 5, Data = new byte[] { 0x00 } };
+        var reply = controller.GetAmberModule().TranceiveTelegram(tx, 500, CancellationToken.None).Result;
+        Assert.Equal(new byte[] { 0x80, 0x80 }.Concat(logger.Answers[0x00]), Assert.IsType<Amb8626RxTelegram>(reply).Data);
 
         var identify = new IdentifyData();
         var read = new TaskCompletionSource<wRfDevice.CommandStatus>();

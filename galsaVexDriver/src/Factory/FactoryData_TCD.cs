@@ -7,8 +7,8 @@ using galsaVex.Interfaces;
 namespace galsaVex.Driver.Factory;
 
 /// <summary>
-/// TCD factory record. Here the end test block is placed before the adjust block, the reverse of
-/// the mini logger layouts, and it is followed by the flags and cable length bytes.
+/// TCD factory record. The adjust block comes before the end test block, as in the other probe
+/// and mini logger layouts, and the flags and cable length bytes follow them.
 /// </summary>
 [ModbusReadCmd(ModBusCommand.ReadFactory)]
 [ModbusWriteCmd(ModBusCommand.WriteFactory)]
@@ -36,8 +36,8 @@ public class FactoryData_TCD : FactoryData, IFactoryData_AdjustInfo, IFactoryDat
     public byte CableLength { get; set; }
 
     /// <summary>
-    /// EndtestId and EndtestDate are written before AdjustId and AdjustDate. Copying the mini
-    /// logger order here would swap the two blocks on the device.
+    /// AdjustId and AdjustDate are written before EndtestId and EndtestDate, the order the reader
+    /// takes them in.
     /// </summary>
     public byte[] SerializeWriteParameter()
     {
@@ -70,7 +70,7 @@ public class FactoryData_TCD : FactoryData, IFactoryData_AdjustInfo, IFactoryDat
     }
 
     /// <summary>
-    /// Reads adjust first and end test second, matching this class's own writer, not the other
+    /// Reads adjust first and end test second, matching this class's own writer and the other
     /// layouts.
     /// </summary>
     public void DeserializeReadAnswer(byte[] data)

@@ -169,10 +169,14 @@ namespace galsaVex.Wireless.PortDriver
 
         public async Task SendTelegram(Amb8626TxTelegram tx, CancellationToken cancellationToken)
         {
-            await this.Transmit(tx.GetBytes(), cancellationToken);
-            // The module's acknowledgement frame is consumed and discarded here so it is not
-            // mistaken for the reply in TranceiveTelegram.
-            await Receive(AmbBaseAsync.TX_ACK_TIMEOUT, cancellationToken);
+            // Held as the reader loop holds it, so the loop cannot take the acknowledgement.
+            lock (_ReadLoopLock)
+            {
+                this.Transmit(tx.GetBytes(), cancellationToken).GetAwaiter().GetResult();
+                // The module's acknowledgement frame is consumed and discarded here so it is not
+                // mistaken for the reply in TranceiveTelegram.
+                Receive(AmbBaseAsync.TX_ACK_TIMEOUT, cancellationToken).GetAwaiter().GetResult();
+            }
 
             this.Async(() =>
             {
@@ -191,8 +195,13 @@ namespace galsaVex.Wireless.PortDriver
 
         public async Task<Amb8626RxBase> TranceiveTelegram(Amb8626TxTelegram tx, int Timeout, CancellationToken cancellationToken)
         {
-            await SendTelegram(tx, cancellationToken);
-            return await this.Receive(Timeout, cancellationToken);
+            // The lock is re-entrant, so SendTelegram nests, and the reply is read before the loop
+            // can take it.
+            lock (_ReadLoopLock)
+            {
+                SendTelegram(tx, cancellationToken).GetAwaiter().GetResult();
+                return this.Receive(Timeout, cancellationToken).GetAwaiter().GetResult();
+            }
         }
 
         private void IncomingLoop()
