@@ -68,7 +68,9 @@ public class AmberModule : IDisposable
         {
             while (true)
             {
-                if (host.ReadByte() != 0x02) continue;
+                int start = host.ReadByte();
+                if (start < 0) return; // the host closed the connection
+                if (start != 0x02) continue;
                 byte command = (byte)host.ReadByte();
                 byte[] payload = new byte[host.ReadByte()];
                 host.ReadExactly(payload, 0, payload.Length);

@@ -25,7 +25,9 @@ public class XbeeModule : IDisposable
         {
             while (true)
             {
-                if (_Port.ReadByte() != 0x7E) continue;
+                int start = _Port.ReadByte();
+                if (start < 0) return; // the pseudo-terminal closed
+                if (start != 0x7E) continue;
                 int length = (_Port.ReadByte() << 8) | _Port.ReadByte();
                 byte[] data = new byte[length];
                 _Port.ReadExactly(data, 0, length);
